@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Linq.Expressions;
+using System.Xml.Linq;
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.Utilities;
+
+namespace FenraTix.SP2013.Lists.CAML
+{
+    /// <summary>
+    /// Base for CAML operators. It maps an operator between CAML XML and LINQ expressions, and gets
+    /// its element name from the OperatorType member.
+    /// </summary>
+    public abstract class OperatorBase
+    {
+        private string nodeName = null;
+
+        protected QueryComponent qc;
+
+        public abstract OperatorType Operator { get; }
+
+        public abstract MethodCallExpression ParseCAMLElementIntoExpression(XElement el, ParameterExpression pe);
+
+        public abstract string BuildQueryComponent(FieldComponentBase fieldComponent);
+
+        public abstract MethodCallExpression ParseOperatorElementIntoExpression(Expression parentExpression, XElement operatorElement, MethodInfo mi);
+
+        public OperatorBase()
+        {
+            
+        }
+
+        /// <summary>
+        /// This constructor registers the operator as the query component's Operator.
+        /// </summary>
+        protected OperatorBase(QueryComponent queryComponent, ValueContinueBase value)
+        {
+            qc = queryComponent;
+            qc.Operator = this;
+            Value = value;
+        }
+
+        public ValueContinueBase Value { get; set; }
+
+        public string NodeName
+        {
+            get
+            {
+                // The name is looked up once and cached. Every OperatorType member must carry
+                // OperatorNodeNameAttribute, or reading att fails.
+                if (nodeName == null)
+                {
+                    FieldInfo field = Operator.GetType().GetField(Operator.ToString());
+                    OperatorNodeNameAttribute att = field.GetCustomAttribute<OperatorNodeNameAttribute>();
+                    nodeName = att.NodeName;
+                }
+                return nodeName;
+            }
+        }
+
+        /// <summary>
+        /// Turns a CAML &lt;Value&gt; element into a call to a Value overload on parentExpression.
+        /// It returns null when the child element is none of Now, Month, Today, UserID or
+        /// ListProperty.
+        /// </summary>
+        public static MethodCallExpression ParseSingleValueNode(Expression parentExpression, XElement valueElement)
+        {
+            MethodCallExpression mce = null;
+
+            XElement subValueElement = valueElement.Elements().FirstOrDefault();
+
+            // A missing Type attribute, or one that does not name an FTV member, throws here.
+            string valueType = valueElement.Attribute("Type").Value;
+            FTV fValType = (FTV)Enum.Parse(typeof(FTV), valueType);
+            bool? includeTimeValue = null;
+            XAttribute itvAtt = valueElement.Attribute("IncludeTimeValue");
+
+            if (itvAtt != null)
+                includeTimeValue = Convert.ToBoolean(itvAtt.Value);
+            DateTime dt = DateTime.MinValue;
+            DateTime.TryParse(valueType, out dt);
+            // With no child element, the element's text becomes the value.
+            if (subValueElement == null)
+            {
+                if (dt == DateTime.MinValue)
+                {
+                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(valueElement.Value));
+                }
+                else if (includeTimeValue != null)
+                {
+                    bool b = includeTimeValue.Value;
+                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(dt), Expression.Constant(b));
+                }
+                else
+                {
+                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(dt));
+                }
+            }
+            else if (subValueElement.Name == "Now" || subValueElement.Name == "Month" || subValueElement.Name == "Today")
+            {
+                // A missing or non-numeric Offset leaves the offset at 0.
+                int offset = 0;
+                if (subValueElement.Attribute("Offset") != null)
+                    int.TryParse(subValueElement.Attribute("Offset").Value, out offset);
+                // The element's local name must exactly match a SpecialDateValue member.
+                SpecialDateValue value = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), subValueElement.Name.LocalName);
+                mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(value), Expression.Constant(offset));
+            }
+            else if (subValueElement.Name == "UserID")
+            {
+                mce = Expression.Call(parentExpression, "ValueUserID", null);
+            }
+            else if (subValueElement.Name == "ListProperty")
+            {
+                ListPropertyValue propValue = ListPropertyValue.ParseFromXML(subValueElement);
+                // The three false constants pick one Value overload for ListPropertyValue.
+                mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(propValue), Expression.Constant(false), Expression.Constant(false), Expression.Constant(false));
+            }
+            return mce;
+        }
+    }
+}

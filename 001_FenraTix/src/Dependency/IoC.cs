@@ -66,7 +66,7 @@ namespace FenraTix.Dependency
         private void _Register<T>(Func<T> builder, bool useNewInstanceEachResolve, string instanceName) where T : class
         {
             Type t = typeof(T);
-            IEnumerable<DependencyObject> i = dependencies.Where(p => p.type == t && p.useNewInstanceEachResolve == useNewInstanceEachResolve);
+            IEnumerable<DependencyObject> i = dependencies.Where(p => p.type == t && p.instanceName == instanceName && p.useNewInstanceEachResolve == useNewInstanceEachResolve);
             if (i.Count() > 0)
                 return;
 

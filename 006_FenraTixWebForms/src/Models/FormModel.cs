@@ -41,7 +41,7 @@ namespace FenraTix.Web.Forms.Models
             FormsUtility.GetFormValuesFromIDPrefix(page, FormPrefix);
         }
 
-        public void BindControlToProperty(WebControl control, Expression<Func<T>> property, object uniqueId)
+        public void BindControlToProperty(WebControl control, Expression<Func<T, object>> property, object uniqueId)
         {
             if (control == null) throw new ArgumentException("Control cannot be null", "control");
             if (property == null) throw new ArgumentException("The property cannot be null", "property");
@@ -72,7 +72,7 @@ namespace FenraTix.Web.Forms.Models
             return string.Format("{0}.{1}.{2}", FormPrefix, controlId, uniqueId);
         }
 
-        static MemberInfo GetMemberInfo(Expression<Func<T>> property)
+        static MemberInfo GetMemberInfo(Expression<Func<T, object>> property)
         {
             Expression expression = property.Body;
             // Unwraps a cast so the member underneath the conversion is still found.

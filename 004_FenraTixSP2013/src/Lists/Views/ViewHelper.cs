@@ -431,7 +431,7 @@ namespace FenraTix.SP2013.Lists.Views
                 {
                     // Get the SPField and add to the collection
                     var spField = view.ParentList.Fields.GetFieldByInternalName(fieldName);
-                    var fsInfo = new FieldSortInfo(fieldName, sortDir) {FieldTitle = spField.TitleFull()};
+                    var fsInfo = new FieldSortInfo(fieldName, sortDir) {FieldTitle = FieldHelper.GetFullFieldTitle(spField)};
                     retSorts.Add(fsInfo);
                 }
             }

@@ -6,6 +6,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
+using FieldTypeValue = FenraTix.SP2013.Lists.CAML.FTV;
 
 namespace FenraTix.SP2013.Lists.CAML
 {

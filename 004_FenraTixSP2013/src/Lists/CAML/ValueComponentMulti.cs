@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Utilities;
+using FenraTix.SP2013.Lists.CAML.ValueComponent;
 
 namespace FenraTix.SP2013.Lists.CAML
 {

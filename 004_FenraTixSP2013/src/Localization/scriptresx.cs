@@ -42,6 +42,7 @@ namespace FenraTix.SP2013.Localization
             if (string.IsNullOrEmpty(jsClassName))
             {
                 SendResponse(context, 500, "Class name must be provided", null);
+                return;
             }
             // The class name is written into the script unencoded, so it must be restricted to
             // identifier characters.

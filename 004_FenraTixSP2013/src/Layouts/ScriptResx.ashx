@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="FenraTix.SP2013.Localization.ScriptResx, FenraTix.SP2013" %>

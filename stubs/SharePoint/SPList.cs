@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Microsoft.SharePoint
 {
-    public class SPList
+    public partial class SPList
     {
         internal SPList(SPWeb web, string title, SPListTemplateType templateType)
         {

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Microsoft.SharePoint
 {
-    public class SPSite : IDisposable
+    public partial class SPSite : IDisposable
     {
         private static readonly Dictionary<Guid, SPSite> collections = new Dictionary<Guid, SPSite>();
 

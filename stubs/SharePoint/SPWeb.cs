@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Microsoft.SharePoint
 {
-    public class SPWeb : IDisposable
+    public partial class SPWeb : IDisposable
     {
         /// <summary>Creates a web at the absolute url in the site collection.</summary>
         public SPWeb(SPSite site, Guid id, string url)

@@ -199,6 +199,10 @@ namespace FenraTix.SP2013.Lists.Fields
                     subColumnValues.Add(String.Empty);
                 }
             }
+            else if (includeEmpty)
+            {
+                subColumnValues.Add(String.Empty);
+            }
             return true;
         }
     }

@@ -3,7 +3,7 @@ using System;
 namespace FenraTix.SP2013.Licensing
 {
     /// <summary>
-    /// Flags: values can be combined, e.g. WFE | App = 3 means the product can be used on both WFE
+    /// Flags: values can be combined, e.g. WFE | Application = 3 means the product can be used on both WFE
     /// and application servers.
     /// </summary>
     [Flags]
@@ -27,7 +27,7 @@ namespace FenraTix.SP2013.Licensing
         /// <summary>
         /// The product is usable on an Application Server.
         /// </summary>
-        App = 2,
+        Application = 2,
 
         /// <summary>
         /// The product is usable on a Database Server.

@@ -19,7 +19,7 @@
 <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="/_layouts/15/images/blank.gif" AlternateText="Apply key" OnClick="btnApplyKey_Click" />
 <asp:ImageButton ID="ImageButton2" runat="server" ImageUrl="/_layouts/15/images/blank.gif" AlternateText="Clear key" OnClick="ClearLicenseKey_Click" />
 </p>
-<input type="button" id="Button1" runat="server" value="Save" onserverclick="Save_Click" />
+<input type="submit" id="Button1" runat="server" value="Save" onserverclick="Save_Click" />
 </form>
 </body>
 </html>

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -12,7 +14,7 @@ namespace FarmHost
     /// <summary>Builds the stand-in farm from a content file and keeps its property bag in a state file beside it.</summary>
     public static class FarmContent
     {
-        public static SPContext Load(string contentFile, string url)
+        public static SPContext Load(string contentFile, string url, Dictionary<string, string> pages)
         {
             XElement root = XDocument.Load(contentFile).Root;
             SPFarm farm = new SPFarm();
@@ -26,7 +28,58 @@ namespace FarmHost
             string stateFile = contentFile + ".state";
             LoadProperties(farm.Properties, stateFile);
             farm.Updated += (sender, e) => SaveProperties(farm.Properties, stateFile);
-            return null;
+
+            XElement siteContent = root.Element("site");
+            XElement webContent = siteContent.Element("web");
+            XElement user = webContent.Element("user");
+            SPSite site = new SPSite((Guid)siteContent.Attribute("id"), url);
+            SPWeb web = new SPWeb(site, (Guid)webContent.Attribute("id"), url);
+            web.CurrentUser = new SPUser((int)user.Attribute("id"), (string)user.Attribute("login"), (string)user.Attribute("name"))
+            {
+                Permissions = (SPBasePermissions)Enum.Parse(typeof(SPBasePermissions), (string)user.Attribute("permissions"))
+            };
+            foreach (XElement listContent in webContent.Elements("list"))
+                LoadList(web, listContent, pages);
+            return new SPContext(site, web);
+        }
+
+        private static void LoadList(SPWeb web, XElement content, Dictionary<string, string> pages)
+        {
+            SPList list = web.Lists[web.Lists.Add((string)content.Attribute("title"), "", SPListTemplateType.GenericList)];
+            foreach (XElement field in content.Elements("field"))
+                list.Fields.Add(new SPField(list.Fields, (string)field.Attribute("type"), (string)field.Attribute("name")));
+            foreach (XElement itemContent in content.Elements("item"))
+            {
+                SPListItem item = list.Items.Add();
+                foreach (XAttribute value in itemContent.Attributes())
+                    item[value.Name.LocalName] = Value(list.Fields.GetFieldByInternalName(value.Name.LocalName).Type, value.Value);
+            }
+            foreach (XElement view in content.Elements("view"))
+            {
+                StringCollection fields = new StringCollection();
+                fields.AddRange(((string)view.Attribute("fields")).Split(','));
+                SPView added = list.Views.Add((string)view.Attribute("title"), fields, string.Concat(view.Elements()), 30, true, false, SPViewCollection.SPViewType.Html, false);
+                pages["Delete By View: " + list.Title + " / " + added.Title] = web.Url + "/_layouts/15/FenraTix/SharePoint2013/DeleteByView/DeleteByView.aspx?listid=" + list.ID
+                    + "&viewid=" + added.ID + "&source=" + Uri.EscapeDataString(web.ServerRelativeUrl.TrimEnd('/') + "/" + added.Url);
+            }
+        }
+
+        /// <summary>An item's value as its field's type holds it.</summary>
+        private static object Value(SPFieldType type, string text)
+        {
+            switch (type)
+            {
+                case SPFieldType.Integer:
+                    return int.Parse(text, CultureInfo.InvariantCulture);
+                case SPFieldType.Number:
+                    return double.Parse(text, CultureInfo.InvariantCulture);
+                case SPFieldType.DateTime:
+                    return DateTime.Parse(text, CultureInfo.InvariantCulture);
+                case SPFieldType.Boolean:
+                    return bool.Parse(text);
+                default:
+                    return text;
+            }
         }
 
         private static void LoadProperties(Hashtable properties, string stateFile)

@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Web.Hosting;
+using FenraTix.SP2013.Features.LoggingInstaller;
+using FenraTix.SP2013.Licensing.ADMIN_Layouts.FenraTix;
+using FenraTix.SharePoint2013.DeleteByView.Features.FarmRegistration;
 using Microsoft.SharePoint;
+using Microsoft.SharePoint.Administration;
 
 namespace FarmHost
 {
@@ -41,15 +46,29 @@ namespace FarmHost
 
         public string Url { get; private set; }
 
+        /// <summary>The pages to open, by what they show.</summary>
+        public Dictionary<string, string> Pages { get; private set; }
+
         public override object InitializeLifetimeService()
         {
             return null;
         }
 
-        private void Run(string contentFile, int port)
+        public void Run(string contentFile, int port)
         {
             Url = "http://127.0.0.1:" + port;
-            context = FarmContent.Load(contentFile, Url);
+            Pages = new Dictionary<string, string>();
+            context = FarmContent.Load(contentFile, Url, Pages);
+
+            // Deployment activates the farm features: the logging service, then the product's registration.
+            SPFeatureReceiverProperties properties = new SPFeatureReceiverProperties(new SPFeature(new SPWebService(SPFarm.Local)));
+            new LoggingInstallerEventReceiver().FeatureActivated(properties);
+            FarmRegistrationEventReceiver registration = new FarmRegistrationEventReceiver();
+            registration.FeatureActivated(properties);
+
+            string licensing = Url + "/_layouts/15/FenraTix/SP2013/Licensing/";
+            Pages["Licensing"] = licensing + "Licensing.aspx";
+            Pages["Licensed servers"] = licensing + "AddLicenseToServers.aspx?cpi=" + ProductLicensingModel.ConvertProductNameToCleanId(registration.Product.Name);
 
             listener = new HttpListener();
             listener.Prefixes.Add(Url + "/");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Threading;
 
@@ -20,6 +21,8 @@ namespace FarmHost
             int port = int.Parse(args.Length > 1 ? args[1] : ConfigurationManager.AppSettings["Port"]);
             FarmServer server = FarmServer.Start(args[0], port);
             Console.WriteLine("Serving " + server.Url);
+            foreach (KeyValuePair<string, string> page in server.Pages)
+                Console.WriteLine(page.Key + ": " + page.Value);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

@@ -39,6 +39,9 @@ namespace FarmHost
                     File.Copy(file, copy, true);
             }
 
+            // The SharePoint root, whose Resources folder holds the parts' resource files, is this folder unless set.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SHAREPOINT_ROOT")))
+                Environment.SetEnvironmentVariable("SHAREPOINT_ROOT", appRoot);
             FarmServer server = (FarmServer)ApplicationHost.CreateApplicationHost(typeof(FarmServer), "/", appRoot);
             server.Run(Path.GetFullPath(contentFile), port);
             return server;
@@ -69,6 +72,7 @@ namespace FarmHost
             string licensing = Url + "/_layouts/15/FenraTix/SP2013/Licensing/";
             Pages["Licensing"] = licensing + "Licensing.aspx";
             Pages["Licensed servers"] = licensing + "AddLicenseToServers.aspx?cpi=" + ProductLicensingModel.ConvertProductNameToCleanId(registration.Product.Name);
+            Pages["Script resources"] = Url + "/_layouts/15/ScriptResx.ashx?name=FenraTix.SP2013.Licensing&class=FT.Res";
 
             listener = new HttpListener();
             listener.Prefixes.Add(Url + "/");

@@ -433,10 +433,12 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
             message1.Append("<script type='text/javascript'>");
             message1.Append("if (document.getElementById('statusText') === null){");
             message1.Append("     var el = document.createElement('div');");
+            message1.Append("     el.id = 'statusText';");
             message1.Append("     document.body.appendChild(el);");
             message1.Append("}");
             message1.Append("var ele = document.getElementById('statusText');");
             message1.AppendFormat("ele.innerHTML = \"{0}\";", message);
+            message1.Append("</script>");
             return message1.ToString();
         }
 

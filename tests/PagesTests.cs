@@ -27,7 +27,7 @@ namespace FenraTix.Tests
         {
             string page = host.Get("Delete By View: Tasks / Completed");
             Assert.Contains("updateDeletedItems(3);updatePreparedItems(3);", page);
-            Assert.Contains("alert('Items deleted.'); window.location = '\\/Lists\\/Tasks\\/Completed.aspx';", page);
+            Assert.Contains("alert('Items deleted.'); window.location = '/Lists/Tasks/Completed.aspx';", page);
 
             // The five items the view did not select are still there.
             Assert.Contains("updateDeletedItems(5);updatePreparedItems(5);", host.Get("Delete By View: Tasks / All Tasks"));

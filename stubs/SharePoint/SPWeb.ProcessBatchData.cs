@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using System.Xml.Linq;
 
 namespace Microsoft.SharePoint
 {
@@ -17,13 +16,14 @@ namespace Microsoft.SharePoint
         public void ProcessBatchData(string strBatchData)
         {
             // The batch's ows: prefix has no namespace declaration, so it is read without namespaces.
-            XmlTextReader reader = new XmlTextReader(new StringReader(strBatchData)) { Namespaces = false };
-            foreach (XElement method in XDocument.Load(reader).Root.Elements("Method"))
+            XmlDocument batch = new XmlDocument();
+            batch.Load(new XmlTextReader(new StringReader(strBatchData)) { Namespaces = false });
+            foreach (XmlElement method in batch.DocumentElement.SelectNodes("Method"))
             {
-                Dictionary<string, string> vars = method.Elements("SetVar").ToDictionary(v => (string)v.Attribute("Name"), v => v.Value);
+                Dictionary<string, string> vars = method.SelectNodes("SetVar").Cast<XmlElement>().ToDictionary(v => v.GetAttribute("Name"), v => v.InnerText);
                 if (vars["Cmd"] != "Delete")
                     continue;
-                SPList list = Lists[new Guid(method.Element("SetList").Value)];
+                SPList list = Lists[new Guid(method.SelectSingleNode("SetList").InnerText)];
                 int id = int.Parse(vars["ID"]);
                 int removed = list.AllItems.RemoveAll(i => i.ID == id);
                 Console.WriteLine(removed == 1 ? "Deleted item {0} from the list {1}." : "No item {0} in the list {1} to delete.", id, list.Title);

@@ -1,23 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
-using FarmHost;
 
 namespace FenraTix.Tests
 {
     /// <summary>
-    /// The host example over its own copy of the sample content, and a client that posts a page's form back
-    /// with its hidden fields, as a browser does.
+    /// The host example started as the README starts it, over its own copy of the sample content, and a client
+    /// that posts a page's form back with its hidden fields, as a browser does.
     /// </summary>
     public sealed class PageHost : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "PageHost-" + Guid.NewGuid().ToString("N"));
+        Process host;
 
         public PageHost()
         {
@@ -30,11 +32,12 @@ namespace FenraTix.Tests
 
         public string StateFile { get { return ContentFile + ".state"; } }
 
-        public FarmServer Server { get; private set; }
+        /// <summary>The pages the host printed, by what they show.</summary>
+        public Dictionary<string, string> Pages { get; private set; }
 
         public void Restart()
         {
-            Server.Stop();
+            Stop();
             Start();
         }
 
@@ -44,14 +47,42 @@ namespace FenraTix.Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            Server = FarmServer.Start(ContentFile, port);
+
+            var pages = new Dictionary<string, string>();
+            var ready = new ManualResetEvent(false);
+            host = new Process
+            {
+                StartInfo = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FarmHost.exe"), ContentFile, port))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                }
+            };
+            host.OutputDataReceived += (sender, e) =>
+            {
+                Match page = Regex.Match(e.Data ?? "", "^(.+): (http://.+)$");
+                if (page.Success)
+                    pages[page.Groups[1].Value] = page.Groups[2].Value;
+                else if (e.Data == null || e.Data.StartsWith("Press Ctrl+C"))
+                    ready.Set();
+            };
+            host.Start();
+            host.BeginOutputReadLine();
+            ready.WaitOne(TimeSpan.FromSeconds(60));
+            Pages = pages;
+        }
+
+        void Stop()
+        {
+            host.Kill();
+            host.WaitForExit();
         }
 
         /// <summary>Gets one of the host's pages by what it shows, or any address.</summary>
         public string Get(string page)
         {
             using (var client = new WebClient())
-                return client.DownloadString(page.StartsWith("http:") ? page : Server.Pages[page]);
+                return client.DownloadString(page.StartsWith("http:") ? page : Pages[page]);
         }
 
         /// <summary>Posts the form of a page got before, with its hidden fields and the fields given (name, value, ...).</summary>
@@ -63,12 +94,12 @@ namespace FenraTix.Tests
             for (int i = 0; i < fields.Length; i += 2)
                 values.Add(fields[i], fields[i + 1]);
             using (var client = new WebClient())
-                return Encoding.UTF8.GetString(client.UploadValues(Server.Pages[page], values));
+                return Encoding.UTF8.GetString(client.UploadValues(Pages[page], values));
         }
 
         public void Dispose()
         {
-            Server.Stop();
+            Stop();
             Directory.Delete(dir, true);
         }
     }

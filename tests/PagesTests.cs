@@ -36,7 +36,7 @@ namespace FenraTix.Tests
         [Fact]
         public void DeleteByViewRefusesAViewIdThatIsNotAGuid()
         {
-            string page = host.Get(Regex.Replace(host.Server.Pages["Delete By View: Tasks / Completed"], "viewid=[^&]*", "viewid=notaguid"));
+            string page = host.Get(Regex.Replace(host.Pages["Delete By View: Tasks / Completed"], "viewid=[^&]*", "viewid=notaguid"));
             Assert.Contains("Invalid parameters.", page);
             Assert.DoesNotContain("Items deleted.", page);
         }

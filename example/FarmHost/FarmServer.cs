@@ -104,10 +104,5 @@ namespace FarmHost
                 Console.Error.WriteLine(ex);
             }
         }
-
-        public void Stop()
-        {
-            listener.Close();
-        }
     }
 }

@@ -23,6 +23,7 @@ namespace FarmHost
             Console.WriteLine("Serving " + server.Url);
             foreach (KeyValuePair<string, string> page in server.Pages)
                 Console.WriteLine(page.Key + ": " + page.Value);
+            Console.WriteLine("Press Ctrl+C to stop.");
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

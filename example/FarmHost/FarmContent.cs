@@ -33,7 +33,8 @@ namespace FarmHost
             XElement webContent = siteContent.Element("web");
             XElement user = webContent.Element("user");
             SPSite site = new SPSite((Guid)siteContent.Attribute("id"), url);
-            site.WebApplication.MaxItemsPerThrottledOperation = (uint?)siteContent.Attribute("maxItemsPerThrottledOperation") ?? site.WebApplication.MaxItemsPerThrottledOperation;
+            if (siteContent.Attribute("maxItemsPerThrottledOperation") != null)
+                site.WebApplication.MaxItemsPerThrottledOperation = (uint)siteContent.Attribute("maxItemsPerThrottledOperation");
             SPWeb web = new SPWeb(site, (Guid)webContent.Attribute("id"), url);
             web.CurrentUser = new SPUser((int)user.Attribute("id"), (string)user.Attribute("login"), (string)user.Attribute("name"))
             {

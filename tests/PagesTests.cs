@@ -64,14 +64,21 @@ namespace FenraTix.Tests
             Assert.Contains("<td class=\"registered\">False</td>", page);
         }
 
+        // Clearing takes the product back to no key and no licensed servers.
         [Fact]
         public void TheLicensingPageClearsAKey()
         {
+            string servers = host.Get("Licensed servers");
+            string id = Regex.Match(servers, "name=\"chkserver([^\"]+)\"").Groups[1].Value;
+            host.Post("Licensed servers", servers, "chkserver" + id, id, "Button1", "Save");
+            Assert.Contains("checked=\"checked\"", host.Get("Licensed servers"));
+
             string form = host.Get("Licensing");
             string button = Button(form, "btnClearKey");
             string page = host.Post("Licensing", form, button + ".x", "1", button + ".y", "1");
             Assert.DoesNotContain(Invalid, page);
             Assert.Contains("<td class=\"daysleft\">15</td>", page);
+            Assert.DoesNotContain("checked=\"checked\"", host.Get("Licensed servers"));
         }
 
         [Fact]

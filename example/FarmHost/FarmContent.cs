@@ -36,7 +36,7 @@ namespace FarmHost
             if (siteContent.Attribute("maxItemsPerThrottledOperation") != null)
                 site.WebApplication.MaxItemsPerThrottledOperation = (uint)siteContent.Attribute("maxItemsPerThrottledOperation");
             SPWeb web = new SPWeb(site, (Guid)webContent.Attribute("id"), url);
-            web.CurrentUser = new SPUser((int)user.Attribute("id"), (string)user.Attribute("login"), (string)user.Attribute("name"))
+            web.CurrentUser = new SPUser((int)user.Attribute("id"))
             {
                 Permissions = (SPBasePermissions)Enum.Parse(typeof(SPBasePermissions), (string)user.Attribute("permissions"))
             };

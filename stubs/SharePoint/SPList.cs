@@ -1,11 +1,14 @@
-// Stand-in for SharePoint Server 2013 (Microsoft.SharePoint.SPList, SPListCollection): the lists of a web.
+// Stand-in for SharePoint Server 2013 (Microsoft.SharePoint.SPList, SPListCollection): the lists of a web, and the items a CAML query selects, a page at a time.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace Microsoft.SharePoint
 {
-    public partial class SPList
+    public class SPList
     {
         internal SPList(SPWeb web, string title, SPListTemplateType templateType)
         {
@@ -51,6 +54,61 @@ namespace Microsoft.SharePoint
 
         /// <summary>The id of the last item added; ids are not used again.</summary>
         internal int LastItemId { get; set; }
+
+        /// <summary>
+        /// The items the query's Where selects, in id order: one page of RowLimit items (all when it is 0) after
+        /// ListItemCollectionPosition; the page's own position says where the next one starts, null on the last.
+        /// </summary>
+        public SPListItemCollection GetItems(SPQuery query)
+        {
+            XElement where = XElement.Parse("<Query>" + query.Query + "</Query>").Element("Where");
+            int after = query.ListItemCollectionPosition == null ? 0 : int.Parse(query.ListItemCollectionPosition.PagingInfo.Substring(PagingInfoPrefix.Length));
+            List<SPListItem> selected = AllItems.Where(i => i.ID > after && (where == null || Matches(where.Elements().Single(), i))).OrderBy(i => i.ID).ToList();
+            SPListItemCollection page = new SPListItemCollection(this, selected.Take(query.RowLimit == 0 ? selected.Count : (int)query.RowLimit).ToList());
+            if (page.Count < selected.Count)
+                page.ListItemCollectionPosition = new SPListItemCollectionPosition(PagingInfoPrefix + page[page.Count - 1].ID);
+            return page;
+        }
+
+        private const string PagingInfoPrefix = "Paged=TRUE&p_ID=";
+
+        /// <summary>Whether the item meets a CAML condition: And, Or, or a comparison of a field with a value.</summary>
+        private static bool Matches(XElement condition, SPListItem item)
+        {
+            string op = condition.Name.LocalName;
+            if (op == "And")
+                return condition.Elements().All(c => Matches(c, item));
+            if (op == "Or")
+                return condition.Elements().Any(c => Matches(c, item));
+
+            string name = (string)condition.Element("FieldRef").Attribute("Name");
+            object value = name == "ID" ? item.ID : item[name];
+            if (op == "IsNull" || op == "IsNotNull")
+                return (value == null || value as string == "") == (op == "IsNull");
+            if (value == null)
+                return false;
+
+            string text = condition.Element("Value").Value;
+            if (op == "Contains")
+                return value.ToString().IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+            if (op == "BeginsWith")
+                return value.ToString().StartsWith(text, StringComparison.OrdinalIgnoreCase);
+
+            // Text compares without case, as SharePoint does; other values as the item's value type.
+            int order = value is string
+                ? string.Compare((string)value, text, StringComparison.OrdinalIgnoreCase)
+                : Comparer.Default.Compare(value, Convert.ChangeType(text, value.GetType(), CultureInfo.InvariantCulture));
+            switch (op)
+            {
+                case "Eq": return order == 0;
+                case "Neq": return order != 0;
+                case "Gt": return order > 0;
+                case "Geq": return order >= 0;
+                case "Lt": return order < 0;
+                case "Leq": return order <= 0;
+                default: throw new NotSupportedException("The CAML operator " + op + " is not supported by this stand-in.");
+            }
+        }
     }
 
     public class SPListCollection

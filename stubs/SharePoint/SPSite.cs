@@ -2,10 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.SharePoint.Administration;
 
 namespace Microsoft.SharePoint
 {
-    public partial class SPSite : IDisposable
+    public class SPSite : IDisposable
     {
         private static readonly Dictionary<Guid, SPSite> collections = new Dictionary<Guid, SPSite>();
 
@@ -17,7 +18,8 @@ namespace Microsoft.SharePoint
             ID = id;
             Url = url.TrimEnd('/');
             webs = new List<SPWeb>();
-            SystemAccount = new SPUser(1073741823, "SHAREPOINT\\system", "System Account") { Permissions = SPBasePermissions.FullMask };
+            SystemAccount = new SPUser(1073741823) { Permissions = SPBasePermissions.FullMask };
+            WebApplication = new SPWebApplication();
             lock (collections)
                 collections[id] = this;
         }
@@ -29,8 +31,8 @@ namespace Microsoft.SharePoint
         }
 
         /// <summary>
-        /// Opens the site collection with this id. Every handle shares the collection's webs, so a web
-        /// reports its CurrentUser whichever token opened it.
+        /// Opens the site collection with this id. Every handle shares the collection's webs and web
+        /// application, so a web reports its CurrentUser whichever token opened it.
         /// </summary>
         public SPSite(Guid id, SPUrlZone zone, SPUserToken userToken)
         {
@@ -43,6 +45,7 @@ namespace Microsoft.SharePoint
             Zone = zone;
             webs = site.webs;
             SystemAccount = site.SystemAccount;
+            WebApplication = site.WebApplication;
         }
 
         public Guid ID { get; private set; }
@@ -52,6 +55,9 @@ namespace Microsoft.SharePoint
         public SPUrlZone Zone { get; private set; }
 
         public SPUser SystemAccount { get; private set; }
+
+        /// <summary>The web application the site collection belongs to.</summary>
+        public SPWebApplication WebApplication { get; private set; }
 
         public SPWeb RootWeb
         {

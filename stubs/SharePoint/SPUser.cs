@@ -3,19 +3,13 @@ namespace Microsoft.SharePoint
 {
     public class SPUser
     {
-        public SPUser(int id, string loginName, string name)
+        public SPUser(int id)
         {
             ID = id;
-            LoginName = loginName;
-            Name = name;
             UserToken = new SPUserToken(this);
         }
 
         public int ID { get; private set; }
-
-        public string LoginName { get; private set; }
-
-        public string Name { get; private set; }
 
         /// <summary>What the user may do in the site collection, where an item has no permissions of its own.</summary>
         public SPBasePermissions Permissions { get; set; }

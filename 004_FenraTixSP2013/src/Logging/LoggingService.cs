@@ -50,9 +50,10 @@ namespace FenraTix.SP2013.Logging
 
         public static void WriteTrace(string category, TraceSeverity severity, string message)
         {
-            if (Local != null)
+            LoggingService service = Local;
+            if (service != null)
             {
-                Local.WriteTrace(0, new SPDiagnosticsCategory(category), severity, message);
+                service.WriteTrace(0, new SPDiagnosticsCategory(category), severity, message);
             }
         }
 
@@ -63,9 +64,10 @@ namespace FenraTix.SP2013.Logging
 
         public static void WriteEvent(string category, EventSeverity severity, string message)
         {
-            if (Local != null)
+            LoggingService service = Local;
+            if (service != null)
             {
-                Local.WriteEvent(0, new SPDiagnosticsCategory(category), severity, message);
+                service.WriteEvent(0, new SPDiagnosticsCategory(category), severity, message);
             }
         }
     }

@@ -28,7 +28,6 @@ namespace FenraTix.Tests
         }
     }
 
-    [Collection("Farm")]
     public class LicensingTests
     {
         class FreeProduct : ProductInfo

@@ -11,7 +11,6 @@ using Xunit;
 
 namespace FenraTix.Tests
 {
-    [Collection("Farm")]
     public class LoggingTests
     {
         /// <summary>A farm with the logging service installed and the product's categories registered.</summary>

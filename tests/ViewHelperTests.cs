@@ -130,7 +130,7 @@ namespace FenraTix.Tests
             view.Update();
             var sorts = ViewHelper.GetSortInfoForView(AllItems(list));
             Assert.Equal("Status", sorts.Single().FieldInternalName);
-            Assert.Equal(SortDirection.Descending, sorts.Single().Sort);
+            Assert.Equal(SortDirection.Ascending, sorts.Single().Sort);
             Assert.Equal(2, ViewHelper.GetNumberOfSortColumnsSet(AllItems(list)));
         }
 

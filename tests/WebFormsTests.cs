@@ -34,7 +34,8 @@ namespace FenraTix.Tests
         public void RefusesUndecoratedPropertiesAndMissingArguments()
         {
             var model = new OrderModel();
-            Assert.Throws<ArgumentException>(() => model.BindControlToProperty(new TextBox(), m => m.Note, 7));
+            var refused = Assert.Throws<ArgumentException>(() => model.BindControlToProperty(new TextBox(), m => m.Note, 7));
+            Assert.Contains("Property: Note", refused.Message);
             Assert.Throws<ArgumentException>(() => model.BindControlToProperty(null, m => m.Qty, 7));
             Assert.Throws<ArgumentException>(() => model.BindControlToProperty(new TextBox(), null, 7));
         }

@@ -55,7 +55,7 @@ namespace FenraTix.Web.Forms.Models
             // not compared.
             if (!FormFieldInfo.Any(p => p.Property.Name.Equals(info.Name)))
                 throw new ArgumentException(
-                    string.Format("Property is not decorated with the FormField attribute. Property: {0}", property.Name),
+                    string.Format("Property is not decorated with the FormField attribute. Property: {0}", memberInfo.Name),
                     "property");
 
             FormFieldPropertyInfo info2 = FormFieldInfo.First(p => p.Property.Name.Equals(info.Name));

@@ -414,9 +414,9 @@ namespace FenraTix.SP2013.Lists.Views
             foreach (var fieldTag in sortFields)
             {
                 string fieldName = "";
-                // A FieldRef with no Ascending attribute is read as descending. Attribute names
+                // A FieldRef with no Ascending attribute is read as ascending. Attribute names
                 // are matched case-insensitively.
-                SortDirection sortDir = SortDirection.Descending;
+                SortDirection sortDir = SortDirection.Ascending;
                 foreach (var attribute in fieldTag.Attributes())
                 {
                     if (attribute.Name.LocalName.ToLower() == "name")

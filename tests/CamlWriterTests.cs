@@ -19,7 +19,7 @@ namespace FenraTix.Tests
               "</Or>" +
               "<And>" +
                 "<Or>" +
-                  "<And><Geq><FieldRef Name='Created' /><Value Type='DateTime'><Today Offset='-30' /></Value></Geq>" +
+                  "<And><Geq><FieldRef Name='Created' /><Value Type='DateTime'><Today OffsetDays='-30' /></Value></Geq>" +
                       "<Leq><FieldRef Name='Expires' /><Value Type='DateTime'><Today /></Value></Leq></And>" +
                   "<And><Contains><FieldRef Name='Body' /><Value Type='Note'>draft</Value></Contains>" +
                       "<BeginsWith><FieldRef Name='FileLeafRef' /><Value Type='Text'>tmp</Value></BeginsWith></And>" +
@@ -86,8 +86,13 @@ namespace FenraTix.Tests
         [InlineData("<Query><Where><Eq><FieldRef Name='Title' /><Value Type='Text'>A</Value></Eq></Where></Query>", true, null)]
         // LookupId is kept; UserID as a single value.
         [InlineData("<Where><Eq><FieldRef Name='Author' LookupId='TRUE' /><Value Type='Integer'><UserID /></Value></Eq></Where>", false, null)]
-        // In with plain values and special dates; Today's offset is kept in a list too.
-        [InlineData("<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today Offset='2' /></Value><Value Type='DateTime'>2020-01-01</Value></Values></In></Where>", false, null)]
+        // In with plain values and special dates; Today's offset is kept in a list too, and an Offset is written as OffsetDays.
+        [InlineData("<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today Offset='2' /></Value><Value Type='DateTime'>2020-01-01</Value></Values></In></Where>", false,
+            "<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today OffsetDays='2' /></Value><Value Type='DateTime'>2020-01-01</Value></Values></In></Where>")]
+        // Today's offset as SharePoint 2013 stores it.
+        [InlineData("<Where><Lt><FieldRef Name='Spent' /><Value Type='DateTime'><Today OffsetDays='-30' /></Value></Lt></Where>", false, null)]
+        // Values are written back as escaped XML text, single and in a list.
+        [InlineData("<Where><And><Eq><FieldRef Name='Dept' /><Value Type='Text'>R&amp;D</Value></Eq><In><FieldRef Name='Dept' /><Values><Value Type='Text'>A&amp;B</Value><Value Type='Text'>&lt;none&gt;</Value></Values></In></And></Where>", false, null)]
         // And / Or of more than two parts nest two at a time.
         [InlineData("<Where><Or><IsNull><FieldRef Name='A' /></IsNull><IsNull><FieldRef Name='B' /></IsNull><IsNull><FieldRef Name='C' /></IsNull></Or></Where>", false,
             "<Where><Or><Or><IsNull><FieldRef Name='A' /></IsNull><IsNull><FieldRef Name='B' /></IsNull></Or><IsNull><FieldRef Name='C' /></IsNull></Or></Where>")]

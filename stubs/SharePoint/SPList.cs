@@ -88,7 +88,13 @@ namespace Microsoft.SharePoint
             if (value == null)
                 return false;
 
-            string text = condition.Element("Value").Value;
+            // A Value holding Today (moved by its OffsetDays), Now or UserID stands for that date, time or user id.
+            XElement special = condition.Element("Value").Elements().FirstOrDefault();
+            string text = special == null ? condition.Element("Value").Value
+                : special.Name == "Today" ? DateTime.Today.AddDays((int?)special.Attribute("OffsetDays") ?? 0).ToString("s")
+                : special.Name == "Now" ? DateTime.Now.ToString("s")
+                : special.Name == "UserID" ? item.ParentList.ParentWeb.CurrentUser.ID.ToString(CultureInfo.InvariantCulture)
+                : condition.Element("Value").Value;
             if (op == "Contains")
                 return value.ToString().IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
             if (op == "BeginsWith")

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml.Linq;
 
@@ -137,9 +138,8 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <param name="sb">The string building instance used for building String values.</param>
         public override void Render(StringBuilder sb)
         {
-            // Select and Default are written exactly as given, with no XML escaping. A value
-            // holding a double quote or an ampersand produces malformed markup.
-            sb.AppendFormat(@"<ListProperty Select=""{0}"" ", Select);
+            // Select and Default are written XML-escaped.
+            sb.AppendFormat(@"<ListProperty Select=""{0}"" ", SecurityElement.Escape(Select));
             // Only flags that have a value are written, so a null property leaves its attribute
             // out instead of writing FALSE.
             RenderProperty(sb, AutoHyperLink, "AutoHyperLink");
@@ -154,7 +154,7 @@ namespace FenraTix.SP2013.Lists.CAML
             // parsing is therefore not written back.
             if (!String.IsNullOrWhiteSpace(Default) && 
                 !String.IsNullOrEmpty(Default))
-                sb.AppendFormat("{0}=\"{1}\" ", "Default", Default);
+                sb.AppendFormat("{0}=\"{1}\" ", "Default", SecurityElement.Escape(Default));
 
             // The element is always closed with an explicit end tag, never self-closed.
             sb.Append("></ListProperty>");

@@ -99,10 +99,12 @@ namespace FenraTix.SP2013.Lists.CAML
             }
             else if (subValueElement.Name == "Now" || subValueElement.Name == "Month" || subValueElement.Name == "Today")
             {
-                // A missing or non-numeric Offset leaves the offset at 0.
+                // The offset is read from OffsetDays, or Offset where a query spells it so; a missing
+                // or non-numeric one leaves it at 0.
                 int offset = 0;
-                if (subValueElement.Attribute("Offset") != null)
-                    int.TryParse(subValueElement.Attribute("Offset").Value, out offset);
+                XAttribute offsetAtt = subValueElement.Attribute("OffsetDays") ?? subValueElement.Attribute("Offset");
+                if (offsetAtt != null)
+                    int.TryParse(offsetAtt.Value, out offset);
                 // The element's local name must exactly match a SpecialDateValue member.
                 SpecialDateValue value = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), subValueElement.Name.LocalName);
                 mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(value), Expression.Constant(offset));

@@ -139,10 +139,12 @@ namespace FenraTix.SP2013.Lists.CAML
                     // longer be cast to DateTime.
                     cancast = false;
                     int offset = 0;
-                    if (ValueChild.Attribute("Offset") != null)
+                    XAttribute offsetAtt = ValueChild.Attribute("OffsetDays") ?? ValueChild.Attribute("Offset");
+                    if (offsetAtt != null)
                     {
-                        // A missing or unparsable Offset leaves 0, and only Today uses it.
-                        int.TryParse(ValueChild.Attribute("Offset").Value, out offset);
+                        // OffsetDays, or Offset where a query spells it so; a missing or unparsable
+                        // one leaves 0, and only Today uses it.
+                        int.TryParse(offsetAtt.Value, out offset);
                     }
 
                     SpecialDateValue sdvtype = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), ValueChild.Name.LocalName);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Utilities;
@@ -74,12 +75,12 @@ namespace FenraTix.SP2013.Lists.CAML
                         sb.AppendFormat("IncludeTimeValue=\"{0}\" ", IncludeTimeValue.ToString().ToUpper());
                     }
 
-                    // DateTimes are written as ISO 8601 text. Any other value goes out through its
-                    // ToString as it stands, without XML escaping.
+                    // DateTimes are written as ISO 8601 text. Any other value goes out as XML-escaped
+                    // text.
                     sb.AppendFormat(
                         "Type=\"{0}\">{1}</Value>",
                         TypeOfValue,
-                        value is DateTime ? SPUtility.CreateISO8601DateTimeFromSystemDateTime((DateTime)value) : value);
+                        value is DateTime ? SPUtility.CreateISO8601DateTimeFromSystemDateTime((DateTime)value) : SecurityElement.Escape(Convert.ToString(value)));
                 }
             }
             // A null Values still gives an empty <Values></Values> element.

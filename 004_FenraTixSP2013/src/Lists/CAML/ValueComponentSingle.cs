@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security;
 using System.Text;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Utilities;
@@ -33,9 +34,8 @@ namespace FenraTix.SP2013.Lists.CAML
                 sb.AppendFormat("IncludeTimeValue=\"{0}\" ", IncludeTimeValue.ToString().ToUpper());
             }
 
-            // DateTime values are written in ISO 8601 form, and other values through ToString
-            // without escaping.
-            sb.AppendFormat("Type=\"{0}\">{1}</Value>", TypeOfValue, Value is DateTime ? SPUtility.CreateISO8601DateTimeFromSystemDateTime((DateTime)Value) : Value);
+            // DateTime values are written in ISO 8601 form, and other values as XML-escaped text.
+            sb.AppendFormat("Type=\"{0}\">{1}</Value>", TypeOfValue, Value is DateTime ? SPUtility.CreateISO8601DateTimeFromSystemDateTime((DateTime)Value) : SecurityElement.Escape(Convert.ToString(Value)));
         }
     }
 }

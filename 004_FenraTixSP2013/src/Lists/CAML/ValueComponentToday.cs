@@ -5,7 +5,7 @@ using System.Text;
 namespace FenraTix.SP2013.Lists.CAML.ValueComponent
 {
     /// <summary>
-    /// Renders today's date, moved by Offset days, as a DateTime value.
+    /// Renders today's date, moved by Offset days (the OffsetDays attribute), as a DateTime value.
     /// </summary>
     public class ValueComponentToday : ValueComponentBase
     {
@@ -15,13 +15,13 @@ namespace FenraTix.SP2013.Lists.CAML.ValueComponent
         }
 
         /// <summary>
-        /// Days from today; 0 leaves the Offset attribute out.
+        /// Days from today; 0 leaves the OffsetDays attribute out.
         /// </summary>
         public int Offset { get; set; }
 
         public override void Render(StringBuilder sb)
         {
-            sb.AppendFormat(@"<Value Type=""DateTime""><Today{0} /></Value>", Offset == 0 ? "" : " Offset=\"" + Offset + "\"");
+            sb.AppendFormat(@"<Value Type=""DateTime""><Today{0} /></Value>", Offset == 0 ? "" : " OffsetDays=\"" + Offset + "\"");
         }
     }
 }

@@ -86,9 +86,13 @@ namespace FenraTix.Tests
         [InlineData("<Query><Where><Eq><FieldRef Name='Title' /><Value Type='Text'>A</Value></Eq></Where></Query>", true, null)]
         // LookupId is kept; UserID as a single value.
         [InlineData("<Where><Eq><FieldRef Name='Author' LookupId='TRUE' /><Value Type='Integer'><UserID /></Value></Eq></Where>", false, null)]
-        // In with plain values and special dates; Today's offset is kept in a list too, and an Offset is written as OffsetDays.
+        // In with plain values and special dates; Today's offset is kept in a list too, an Offset is written as OffsetDays, and a date as ISO 8601.
         [InlineData("<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today Offset='2' /></Value><Value Type='DateTime'>2020-01-01</Value></Values></In></Where>", false,
-            "<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today OffsetDays='2' /></Value><Value Type='DateTime'>2020-01-01</Value></Values></In></Where>")]
+            "<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Now /></Value><Value Type='DateTime'><Today OffsetDays='2' /></Value><Value Type='DateTime'>2020-01-01T00:00:00Z</Value></Values></In></Where>")]
+        // Dates keep their IncludeTimeValue, single and in a list; a number that reads like a date stays a number.
+        [InlineData("<Where><And><Leq><FieldRef Name='Due' /><Value Type='DateTime' IncludeTimeValue='TRUE'>2026-05-31T12:30:00Z</Value></Leq><And>" +
+            "<In><FieldRef Name='Start' /><Values><Value Type='DateTime' IncludeTimeValue='TRUE'>2020-01-01T08:00:00Z</Value><Value Type='DateTime' IncludeTimeValue='TRUE'>2020-01-02T08:00:00Z</Value></Values></In>" +
+            "<Eq><FieldRef Name='Ratio' /><Value Type='Number'>1.5</Value></Eq></And></And></Where>", false, null)]
         // Today's offset as SharePoint 2013 stores it.
         [InlineData("<Where><Lt><FieldRef Name='Spent' /><Value Type='DateTime'><Today OffsetDays='-30' /></Value></Lt></Where>", false, null)]
         // Values are written back as escaped XML text, single and in a list.
@@ -132,6 +136,16 @@ namespace FenraTix.Tests
             Exception e = Assert.Throws<Exception>(() => CAMLWriter.Parse("<Where><And><IsNull><FieldRef Name='X' /></IsNull>" + predicate + "</And></Where>"));
 
             Assert.Equal(message, e.Message);
+        }
+
+        [Fact]
+        public void BuiltListWithASpecialDateRendersTheSameEachTime()
+        {
+            CAMLWriter cw = new CAMLWriter().Where(q => q.Field("Due").In().Values(FTV.DateTime, new object[] { SpecialDateValue.Today, "2020-01-01T00:00:00Z" }));
+            string first = cw.ToCAMLQuery(false);
+
+            Assert.Equal(Norm("<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Today /></Value><Value Type='DateTime'>2020-01-01T00:00:00Z</Value></Values></In></Where>"), Norm(first));
+            Assert.Equal(first, cw.ToCAMLQuery(false));
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace FenraTix.Tests
         }
 
         [Theory]
-        [InlineData("Debug", "Trace|FenraTix Logging Service|Delete By View|Monitorable|m")]
+        [InlineData("Debug", "Trace|FenraTix Logging Service|Delete By View|Verbose|m")]
         [InlineData("Info", "Trace|FenraTix Logging Service|Delete By View|Verbose|m")]
         [InlineData("Warn", "Trace|FenraTix Logging Service|Delete By View|Medium|m")]
         [InlineData("Error", "Trace|FenraTix Logging Service|Delete By View|Unexpected|m", "Event|FenraTix Logging Service|Delete By View|Error|m")]

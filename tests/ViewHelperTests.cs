@@ -260,10 +260,10 @@ namespace FenraTix.Tests
         }
 
         [Theory]
-        [InlineData(false, 1, true)]
-        [InlineData(true, 1, false)]
-        [InlineData(false, 0, false)]
-        public void ParentLeafNameShowsOnlyWithConvertersAndConversionsOff(bool conversionsEnabled, int converters, bool show)
+        [InlineData(true, 1, true)]
+        [InlineData(false, 1, false)]
+        [InlineData(true, 0, false)]
+        public void ParentLeafNameShowsOnlyWithConvertersAndConversionsOn(bool conversionsEnabled, int converters, bool show)
         {
             var list = NewList();
             var web = list.ParentWeb.Site.WebApplication;

@@ -40,26 +40,26 @@ namespace FenraTix.SP2013.Logging
         #region ILogger Members
 
         /// <summary>
-        /// Logs an exception via SPDiagnostics with TraceSeverity Monitorable
+        /// Logs an exception via SPDiagnostics with TraceSeverity Verbose
         /// </summary>
         /// <param name="ex"></param>
         public void Debug(Exception ex)
         {
-            // The Debug level maps to Monitorable.
-            LoggingService.WriteTrace(category, TraceSeverity.Monitorable, ex);
+            // The Debug level maps to Verbose, as Info does.
+            LoggingService.WriteTrace(category, TraceSeverity.Verbose, ex);
         }
 
         /// <summary>
-        /// Logs a message via SPDiagnostics with TraceSeverity Monitorable
+        /// Logs a message via SPDiagnostics with TraceSeverity Verbose
         /// </summary>
         /// <param name="message"></param>
         public void Debug(String message)
         {
-            LoggingService.WriteTrace(category, TraceSeverity.Monitorable, message);
+            LoggingService.WriteTrace(category, TraceSeverity.Verbose, message);
         }
 
         /// <summary>
-        /// Logs a formatted message via SPDiagnostics with TraceSeverity Monitorable
+        /// Logs a formatted message via SPDiagnostics with TraceSeverity Verbose
         /// </summary>
         /// <param name="message"></param>
         /// <param name="parameters"></param>
@@ -67,7 +67,7 @@ namespace FenraTix.SP2013.Logging
         {
             // String.Format throws FormatException when the placeholders don't match the
             // parameters. This applies to every *Format method.
-            LoggingService.WriteTrace(category, TraceSeverity.Monitorable, String.Format(message, parameters));
+            LoggingService.WriteTrace(category, TraceSeverity.Verbose, String.Format(message, parameters));
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ namespace Microsoft.SharePoint.Administration
     public enum TraceSeverity
     {
         Unexpected,
-        Monitorable,
         High,
         Medium,
         Verbose

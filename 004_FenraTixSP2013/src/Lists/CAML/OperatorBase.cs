@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Linq.Expressions;
@@ -79,7 +80,10 @@ namespace FenraTix.SP2013.Lists.CAML
             if (itvAtt != null)
                 includeTimeValue = Convert.ToBoolean(itvAtt.Value);
             DateTime dt = DateTime.MinValue;
-            DateTime.TryParse(valueType, out dt);
+            // A DateTime value's text is read as a date (ISO 8601, kept in its own zone); other
+            // types stay text.
+            if (fValType == FTV.DateTime)
+                DateTime.TryParse(valueElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dt);
             // With no child element, the element's text becomes the value.
             if (subValueElement == null)
             {

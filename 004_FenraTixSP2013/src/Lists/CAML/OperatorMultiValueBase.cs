@@ -1,6 +1,7 @@
 using FenraTix.SP2013.Lists.CAML.ValueComponent;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -98,22 +99,24 @@ namespace FenraTix.SP2013.Lists.CAML
             // list leaves cancast true and passes an empty DateTime sequence.
             var ValueComponents = Value.Elements("Value");
             var csparams = new List<object>();            
-            bool usescasting = true;
             bool cancast = true;
+            bool includeTime = false;
 
             //parse out items in the <Value></Value> node
             foreach (XElement vc in ValueComponents)
             {
                 XAttribute IncludeTimeValue = vc.Attribute("IncludeTimeValue");
                 if (IncludeTimeValue != null)
-                    Convert.ToBoolean(IncludeTimeValue.Value);
+                    includeTime = Convert.ToBoolean(IncludeTimeValue.Value);
                 DateTime d = DateTime.MinValue;
-                DateTime.TryParse(attribvalue, out d);
 
                 // Each Value needs a Type attribute naming a FieldTypeValue member exactly, or
                 // Enum.Parse throws. Only the last Value's type reaches the Values call.
                 attribvalue = vc.Attribute("Type").Value;
                 dataType = (FieldTypeValue)Enum.Parse(typeof(FieldTypeValue), attribvalue);
+                // A DateTime value's own text is read as a date (ISO 8601, kept in its own zone).
+                if (dataType == FieldTypeValue.DateTime)
+                    DateTime.TryParse(vc.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out d);
 
                 XElement ValueChild = vc.Elements().FirstOrDefault();
                 
@@ -124,7 +127,6 @@ namespace FenraTix.SP2013.Lists.CAML
                     if (d == DateTime.MinValue)
                     {
                         //Utilize the original value vs the converted value
-                        usescasting = false;
                         csparams.Add(vc.Value);
                         cancast = false;
                     } else
@@ -158,7 +160,6 @@ namespace FenraTix.SP2013.Lists.CAML
                 else if (ValueChild.Name == "UserID") //If a user UserID tag is found then it is treated as a string
                 {
                     cancast = false;
-                    usescasting = false;
                     csparams.Add(new ValueComponentUserID(qc, (FieldComponentBase)qCAML.Item3));
                 }
                 else if (ValueChild.Name == "ListProperty")
@@ -168,17 +169,16 @@ namespace FenraTix.SP2013.Lists.CAML
                     //  < ListProperty Name = "ID" > 4 </ListProperty >
                     //</ Value >
                     cancast = false;
-                    usescasting = false;
                     ListPropertyValue listProperty = ListPropertyValue.ParseFromXML(ValueChild);
                     csparams.Add(listProperty);
                 }
             }
             MethodCallExpression ret = null;
             // cancast is still true only when no branch cleared it, so every collected item is a
-            // DateTime and Cast<DateTime> cannot fail. A child element that matches no branch adds
-            // nothing.
+            // DateTime and Cast<DateTime> cannot fail; the dates keep the IncludeTimeValue read. A
+            // child element that matches no branch adds nothing.
             if (cancast)
-                ret = Expression.Call(TrueEq, "Values", null, Expression.Constant(dataType), Expression.Constant(csparams.Cast<DateTime>()), Expression.Constant(usescasting)); //build thr Values node
+                ret = Expression.Call(TrueEq, "Values", null, Expression.Constant(dataType), Expression.Constant(csparams.Cast<DateTime>()), Expression.Constant(includeTime)); //build thr Values node
             else
                 ret = Expression.Call(TrueEq, "Values", null, Expression.Constant(dataType), Expression.Constant(csparams.ToArray())); //build thr Values node
             return ret;

@@ -47,7 +47,9 @@ namespace FenraTix.SP2013.Lists.CAML
                     }
                     else if (value is SpecialDateValue)
                     {
-                        // A SpecialDateValue not named in this switch renders nothing at all.
+                        // A SpecialDateValue not named in this switch renders nothing at all. Building
+                        // the component links it as the value of the query component and field, so
+                        // this list is linked back before it renders.
                         switch ((SpecialDateValue)value)
                         {
                             case SpecialDateValue.Today:
@@ -62,6 +64,8 @@ namespace FenraTix.SP2013.Lists.CAML
                         }
                         if (vcb != null)
                         {
+                            QueryComponent.Value = this;
+                            if (Field != null) Field.Value = this;
                             vcb.Render(sb);
                         }
                         continue;

@@ -139,12 +139,12 @@ namespace FenraTix.SP2013.Lists.Views
 
 
             // The parent-leaf-name and parent-version columns are hidden when document conversions
-            // are enabled on the web application or when it has no document converters.
+            // are disabled on the web application or when it has no document converters.
             if ((field.Id == SPBuiltInFieldId.ParentLeafName) || (field.Id == SPBuiltInFieldId.ParentVersionString))
             {
                 if (field.ParentList != null)
                 {
-                    if (field.ParentList.ParentWeb.Site.WebApplication.DocumentConversionsEnabled ||
+                    if (!field.ParentList.ParentWeb.Site.WebApplication.DocumentConversionsEnabled ||
                         (field.ParentList.ParentWeb.Site.WebApplication.DocumentConverters.Count == 0))
                     {
                         return false;

@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.Hosting;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using FenraTix.Web.Forms;
@@ -12,7 +16,7 @@ namespace FenraTix.Tests
     {
         class OrderModel : FormModel<OrderModel>
         {
-            public OrderModel() : base(null) { }
+            public OrderModel(Page page = null) : base(page) { }
 
             protected override string FormPrefix { get { return "order"; } }
 
@@ -20,6 +24,47 @@ namespace FenraTix.Tests
             public int Qty { get; set; }
 
             public string Note { get; set; }
+        }
+
+        // A form posted as a browser sends it.
+        class Post : SimpleWorkerRequest
+        {
+            readonly byte[] body;
+
+            public Post(string form) : base("order.aspx", "", TextWriter.Null)
+            {
+                body = Encoding.UTF8.GetBytes(form);
+            }
+
+            public override string GetHttpVerbName() { return "POST"; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (index == HeaderContentLength) return body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
+
+            public override byte[] GetPreloadedEntityBody() { return body; }
+        }
+
+        // A page that builds its model as it loads.
+        class OrderPage : Page
+        {
+            public OrderModel Model;
+
+            protected override void OnLoad(EventArgs e)
+            {
+                Model = new OrderModel(this);
+            }
+        }
+
+        [Fact]
+        public void ThePostedFormFillsTheModel()
+        {
+            var page = new OrderPage();
+            page.ProcessRequest(new HttpContext(new Post("order.qty.7=5&order.note.7=x&other.qty.7=9")));
+            Assert.Equal(5, page.Model.Qty);
         }
 
         [Fact]

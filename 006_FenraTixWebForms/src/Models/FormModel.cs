@@ -38,7 +38,15 @@ namespace FenraTix.Web.Forms.Models
             // starts with it.
             if ((FormPrefix ?? "").Trim().Equals(String.Empty)) throw new Exception("FormPrefix has not been implemented");    
 
-            FormsUtility.GetFormValuesFromIDPrefix(page, FormPrefix);
+            // A posted key such as "order.qty.7" (see GeneratePropertyString) sets the property whose
+            // FormField id is "qty", converted to the property's type.
+            foreach (KeyValuePair<string, string> field in FormsUtility.GetFormValuesFromIDPrefix(page, FormPrefix))
+            {
+                string[] parts = field.Key.Split('.');
+                FormFieldPropertyInfo info = FormFieldInfo.FirstOrDefault(p => parts.Length > 1 && p.FormFieldAttribute.PropertyId == parts[1]);
+                if (info != null)
+                    info.Property.SetValue(this, Convert.ChangeType(field.Value, info.Property.PropertyType));
+            }
         }
 
         public void BindControlToProperty(WebControl control, Expression<Func<T, object>> property, object uniqueId)

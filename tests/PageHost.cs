@@ -35,6 +35,14 @@ namespace FenraTix.Tests
         /// <summary>The pages the host printed, by what they show.</summary>
         public Dictionary<string, string> Pages { get; private set; }
 
+        readonly StringBuilder output = new StringBuilder();
+
+        /// <summary>All that the host printed: its pages, the log's traces and events, the items deleted.</summary>
+        public string Output
+        {
+            get { lock (output) return output.ToString(); }
+        }
+
         public void Restart()
         {
             Stop();
@@ -60,6 +68,7 @@ namespace FenraTix.Tests
             };
             host.OutputDataReceived += (sender, e) =>
             {
+                lock (output) output.AppendLine(e.Data);
                 Match page = Regex.Match(e.Data ?? "", "^(.+): (http://.+)$");
                 if (page.Success)
                     pages[page.Groups[1].Value] = page.Groups[2].Value;

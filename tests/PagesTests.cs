@@ -31,6 +31,10 @@ namespace FenraTix.Tests
 
             // The five items the view did not select are still there.
             Assert.Contains("updateDeletedItems(5);updatePreparedItems(5);", host.Get("Delete By View: Tasks / All Tasks"));
+
+            // A pass that deletes nothing more ends the re-runs.
+            Assert.Contains("Ran delete 1 times.", host.Output);
+            Assert.DoesNotContain("Ran delete 2 times.", host.Output);
         }
 
         [Fact]

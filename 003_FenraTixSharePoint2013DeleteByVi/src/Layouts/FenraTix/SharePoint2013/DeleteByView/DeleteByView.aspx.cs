@@ -51,7 +51,9 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
             {
                 using (SPWeb elevatedParentWeb = elevatedParentSite.OpenWeb(webId))
                 {
-                    elevatedList = elevatedParentWeb.Lists[Guid.Parse(listid)];
+                    Guid listGuid;
+                    if (Guid.TryParse(listid, out listGuid))
+                        elevatedList = elevatedParentWeb.Lists[listGuid];
                     PageTarget = elevatedList;
 
                     try
@@ -106,9 +108,10 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                                                             ProcessNumbers overallNums = new ProcessNumbers();
                                                             while (reRun)
                                                             {
+                                                                int deletedBefore = overallNums.ItemsDeleted;
                                                                 RunDelete(currentHttpCxt, spContext, camlQuery, cw, siteId, zone, state, elevatedWeb, targetView, targetList, currentUserId, listId, overallNums);
                                                                 count++;
-                                                                if (count > maxTimes || overallNums.ItemsProcessed == 0 || overallNums.ItemsDeleted == 0)
+                                                                if (count > maxTimes || overallNums.ItemsProcessed == 0 || overallNums.ItemsDeleted == deletedBefore)
                                                                     break;
                                                                 _logger.Info(string.Format("Ran delete {0} times.", count));
                                                             }
@@ -246,6 +249,7 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                                     SPField fieldNotIndexed = elevatedList.Fields.GetFieldByInternalName(fieldName);
                                     fieldNotIndexed.Indexed = false;
                                     fieldNotIndexed.Update();
+                                    elevatedList.ParentWeb.AllowUnsafeUpdates = false;
                                 }
                                 catch (Exception ex)
                                 {
@@ -302,8 +306,8 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                     {
                         sb = new StringBuilder();
                         sb.Append(M_BATCH_START);
+                        nums = new ProcessNumbers();
                     }
-                    nums = new ProcessNumbers();
 
                     ProcessListItem(sb, item, listId, currentUserId, nums);
 

@@ -58,21 +58,21 @@ namespace FenraTix.Dependency
 
         private void _Unregister<T>(string name) where T : class
         {
-            Type t = typeof(T);
+            Type type = typeof(T);
             // Only an exact name match is removed, so the parameterless overload removes only
             // entries registered without a name.
-            dependencies.RemoveAll(p => p.type == t && p.instanceName == name);
+            dependencies.RemoveAll(p => p.type == type && p.instanceName == name);
         }
         private void _Register<T>(Func<T> builder, bool useNewInstanceEachResolve, string instanceName) where T : class
         {
-            Type t = typeof(T);
-            IEnumerable<DependencyObject> i = dependencies.Where(p => p.type == t && p.instanceName == instanceName && p.useNewInstanceEachResolve == useNewInstanceEachResolve);
-            if (i.Count() > 0)
+            Type type = typeof(T);
+            IEnumerable<DependencyObject> matches = dependencies.Where(p => p.type == type && p.instanceName == instanceName && p.useNewInstanceEachResolve == useNewInstanceEachResolve);
+            if (matches.Count() > 0)
                 return;
 
-            var o = new DependencyObject();
-            o.Build<T>(builder, useNewInstanceEachResolve, instanceName);
-            dependencies.Add(o);
+            var dependency = new DependencyObject();
+            dependency.Build<T>(builder, useNewInstanceEachResolve, instanceName);
+            dependencies.Add(dependency);
         }
         /// <summary>
         /// Returns null when nothing of type T is registered. Because of the "as" casts, it also
@@ -81,41 +81,41 @@ namespace FenraTix.Dependency
         private T _Resolve<T>(string name) where T : class
         {
             //Get all dependencies of the requested IoC instance type
-            Type t = typeof(T);
-            IEnumerable<DependencyObject> i = dependencies.Where(p => p.type == t);
+            Type type = typeof(T);
+            IEnumerable<DependencyObject> candidates = dependencies.Where(p => p.type == type);
 
             //If dependencies exist
-            if (i.Count() > 0)
+            if (candidates.Count() > 0)
             {
                 //If there are more than 1 of requested type, try to get the instance with a specific name
                 //if the name is not found, retrieve first instance
-                DependencyObject o = null;
+                DependencyObject dependency = null;
                 // When the name is absent, the first entry of the type is used, so asking for an
                 // unknown name still returns a service instead of null.
-                if (i.Any(p => p.instanceName == name))
-                    o = i.First(p => p.instanceName == name);
+                if (candidates.Any(p => p.instanceName == name))
+                    dependency = candidates.First(p => p.instanceName == name);
                 else
-                    o = i.First();
+                    dependency = candidates.First();
 
                 //If requested to create a new instance each resolution, create and return a new object
-                if (o.useNewInstanceEachResolve)
+                if (dependency.useNewInstanceEachResolve)
                 {
                     // The builder runs on every call here, and nothing keeps the result.
-                    return o.builder() as T;
+                    return dependency.builder() as T;
                 }
                 else
                 {
                     //Already has and single instance, return that object
-                    if (o.instance != null)
-                        return o.instance as T;
+                    if (dependency.instance != null)
+                        return dependency.instance as T;
 
                     //Otherwise check if an singleton has yet been created, create if not
-                    if (o.instance == null)
-                        o.instance = o.builder();
+                    if (dependency.instance == null)
+                        dependency.instance = dependency.builder();
 
                     // The shared object is built lazily on the first resolve, then reused. No lock
                     // surrounds this, so concurrent first calls can each run the builder.
-                    return o.instance as T;
+                    return dependency.instance as T;
                 }
             }
 

@@ -12,17 +12,17 @@ namespace FenraTix.Web.Forms.Models
     [AttributeUsage(AttributeTargets.Property)]
     public class FormField : Attribute
     {
-        string pid;
+        string propertyId;
         public FormField(string PropertyId)
         {
-            pid = PropertyId;
+            propertyId = PropertyId;
         }
 
         public virtual string PropertyId
         {
             get
             {
-                return pid;
+                return propertyId;
             }
         }
 

@@ -57,22 +57,22 @@ namespace FenraTix.Web.Forms.Models
             var memberInfo = GetMemberInfo(property);
 
 
-            PropertyInfo info = memberInfo.ReflectedType.GetProperty(memberInfo.Name);
+            PropertyInfo propertyInfo = memberInfo.ReflectedType.GetProperty(memberInfo.Name);
 
             // Matching is by property name alone, so the declaring type of the selected member is
             // not compared.
-            if (!FormFieldInfo.Any(p => p.Property.Name.Equals(info.Name)))
+            if (!FormFieldInfo.Any(p => p.Property.Name.Equals(propertyInfo.Name)))
                 throw new ArgumentException(
                     string.Format("Property is not decorated with the FormField attribute. Property: {0}", memberInfo.Name),
                     "property");
 
-            FormFieldPropertyInfo info2 = FormFieldInfo.First(p => p.Property.Name.Equals(info.Name));
+            FormFieldPropertyInfo fieldPropertyInfo = FormFieldInfo.First(p => p.Property.Name.Equals(propertyInfo.Name));
 
             // For prefix "order", field id "qty" and uniqueId 7 this gives "order.qty.7"; a null
             // uniqueId leaves a trailing dot.
-            string ass = GeneratePropertyString(info2.FormFieldAttribute.PropertyId, uniqueId);
+            string fieldModelId = GeneratePropertyString(fieldPropertyInfo.FormFieldAttribute.PropertyId, uniqueId);
             
-            control.Attributes.Add(ControlAttribute, ass);
+            control.Attributes.Add(ControlAttribute, fieldModelId);
         }
 
         protected string GeneratePropertyString(string controlId, object uniqueId)

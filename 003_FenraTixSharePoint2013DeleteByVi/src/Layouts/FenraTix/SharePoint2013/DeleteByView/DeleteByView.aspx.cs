@@ -93,12 +93,12 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                                                             SPList targetList = null;
                                                             SPView targetView = null;
                                                             ValidateState(op, state, source, listid, viewid, elevatedWeb, out targetList, out targetView);
-                                                            CAMLWriter cw = CAMLWriter.Parse(targetView.Query);
+                                                            CAMLWriter camlWriter = CAMLWriter.Parse(targetView.Query);
                                                             List<string> origKeyList = new List<string>();
-                                                            foreach (KeyValuePair<string, bool> kv in cw.OrderByFields)
+                                                            foreach (KeyValuePair<string, bool> kv in camlWriter.OrderByFields)
                                                                 origKeyList.Add(kv.Key);
-                                                            cw.OrderByFields.Clear();
-                                                            string camlQuery = cw.ToCAMLQuery(false);
+                                                            camlWriter.OrderByFields.Clear();
+                                                            string camlQuery = camlWriter.ToCAMLQuery(false);
 
                                                             Guid listId = targetList.ID;
 
@@ -109,7 +109,7 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                                                             while (reRun)
                                                             {
                                                                 int deletedBefore = overallNums.ItemsDeleted;
-                                                                RunDelete(currentHttpCxt, spContext, camlQuery, cw, siteId, zone, state, elevatedWeb, targetView, targetList, currentUserId, listId, overallNums);
+                                                                RunDelete(currentHttpCxt, spContext, camlQuery, camlWriter, siteId, zone, state, elevatedWeb, targetView, targetList, currentUserId, listId, overallNums);
                                                                 count++;
                                                                 if (count > maxTimes || overallNums.ItemsProcessed == 0 || overallNums.ItemsDeleted == deletedBefore)
                                                                     break;
@@ -171,7 +171,7 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
             return SPContext.Current.Web.Url;
         }
 
-        private void RunDelete(HttpContext context, SPContext spContext, string camlQuery, CAMLWriter cw, Guid siteId, SPUrlZone zone, SPLongOperationState state, SPWeb web, SPView view, SPList list, int currentUserId, Guid listId, ProcessNumbers nums)
+        private void RunDelete(HttpContext context, SPContext spContext, string camlQuery, CAMLWriter camlWriter, Guid siteId, SPUrlZone zone, SPLongOperationState state, SPWeb web, SPView view, SPList list, int currentUserId, Guid listId, ProcessNumbers nums)
         {
             bool errorOccurred = false;
             try
@@ -209,7 +209,7 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                 try
                 {
                     errorOccurred = false;
-                    List<string> fieldsInQuery = cw.FieldsInQuery;
+                    List<string> fieldsInQuery = camlWriter.FieldsInQuery;
                     List<string> fieldsUpdated = new List<string>();
                     foreach (string fieldIn in fieldsInQuery)
                     {
@@ -293,16 +293,16 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
 
         private static void TryUsingContentIterator(SPLongOperationState state, SPQuery query, SPWeb web, SPView view, SPList list, int currentUserId, Guid listId, ProcessNumbers finalNums)
         {
-            ContentIterator ci = new ContentIterator();
+            ContentIterator contentIterator = new ContentIterator();
 
-            ci.ProcessListItems(list, query, new ContentIterator.ItemsProcessor(items =>
+            contentIterator.ProcessListItems(list, query, new ContentIterator.ItemsProcessor(items =>
             {
                 StringBuilder sb = new StringBuilder();
-                int num = 0;
+                int batchCount = 0;
                 ProcessNumbers nums = null;
                 foreach (SPListItem item in items)
                 {
-                    if (num == 0)
+                    if (batchCount == 0)
                     {
                         sb = new StringBuilder();
                         sb.Append(M_BATCH_START);
@@ -311,25 +311,25 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
 
                     ProcessListItem(sb, item, listId, currentUserId, nums);
 
-                    num++;
-                    if (num > 300)
+                    batchCount++;
+                    if (batchCount > 300)
                     {
                         sb.Append(M_BATCH_END);
                         web.ProcessBatchData(sb.ToString());
 
                         finalNums.AddNumbersIn(nums);
                         UpdateStatus(state, finalNums);
-                        num = 0;
+                        batchCount = 0;
                     }
                 }
-                if (num != 0 && nums != null)
+                if (batchCount != 0 && nums != null)
                 {
                     sb.Append(M_BATCH_END);
                     web.ProcessBatchData(sb.ToString());
 
                     finalNums.AddNumbersIn(nums);
                     UpdateStatus(state, finalNums);
-                    num = 0;
+                    batchCount = 0;
                 }
             }), new ContentIterator.ItemsProcessorErrorCallout((item, exception) =>
             {
@@ -345,7 +345,7 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
         {
             query.RowLimit = web.Site.WebApplication.MaxItemsPerThrottledOperation - 1;
 
-            int num = 0;
+            int batchCount = 0;
             SPListItemCollection items = null;
             do
             {
@@ -360,28 +360,28 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
                 {
                     ProcessListItem(sb, item, listId, currentUserId, nums);
 
-                    num++;
-                    if (num > 300)
+                    batchCount++;
+                    if (batchCount > 300)
                     {
                         sb.Append(M_BATCH_END);
                         web.ProcessBatchData(sb.ToString());
 
                         finalNums.AddNumbersIn(nums);
                         UpdateStatus(state, finalNums);
-                        num = 0;
+                        batchCount = 0;
 
                         sb = new StringBuilder();
                         sb.Append(M_BATCH_START);
                     }
                 }
-                if (num != 0 && nums != null)
+                if (batchCount != 0 && nums != null)
                 {
                     sb.Append(M_BATCH_END);
                     web.ProcessBatchData(sb.ToString());
 
                     finalNums.AddNumbersIn(nums);
                     UpdateStatus(state, finalNums);
-                    num = 0;
+                    batchCount = 0;
                 }
             }
             while (query.ListItemCollectionPosition != null);
@@ -433,17 +433,17 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
 
         public static string BuildOpMessage(string message)
         {
-            StringBuilder message1 = new StringBuilder();
-            message1.Append("<script type='text/javascript'>");
-            message1.Append("if (document.getElementById('statusText') === null){");
-            message1.Append("     var el = document.createElement('div');");
-            message1.Append("     el.id = 'statusText';");
-            message1.Append("     document.body.appendChild(el);");
-            message1.Append("}");
-            message1.Append("var ele = document.getElementById('statusText');");
-            message1.AppendFormat("ele.innerHTML = \"{0}\";", message);
-            message1.Append("</script>");
-            return message1.ToString();
+            StringBuilder script = new StringBuilder();
+            script.Append("<script type='text/javascript'>");
+            script.Append("if (document.getElementById('statusText') === null){");
+            script.Append("     var el = document.createElement('div');");
+            script.Append("     el.id = 'statusText';");
+            script.Append("     document.body.appendChild(el);");
+            script.Append("}");
+            script.Append("var ele = document.getElementById('statusText');");
+            script.AppendFormat("ele.innerHTML = \"{0}\";", message);
+            script.Append("</script>");
+            return script.ToString();
         }
 
         private static void ProcessListItem(StringBuilder sb, SPListItem item, Guid listId, int currentUserId, ProcessNumbers nums)
@@ -478,16 +478,16 @@ namespace FenraTix.SharePoint2013.DeleteByView.Layouts.FenraTix.SharePoint2013.D
 
             public static void SetPrivateField(object obj, Type type, string name, object val)
             {
-                BindingFlags bFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-                FieldInfo fInfo = type.FindMembers(MemberTypes.Field, bFlags, Type.FilterName, name)[0] as FieldInfo;
-                fInfo.SetValue(obj, val);
+                BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+                FieldInfo fieldInfo = type.FindMembers(MemberTypes.Field, bindingFlags, Type.FilterName, name)[0] as FieldInfo;
+                fieldInfo.SetValue(obj, val);
             }
 
             public static object GetPrivateField(object obj, string name)
             {
-                BindingFlags bFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-                FieldInfo fInfo = obj.GetType().FindMembers(MemberTypes.Field, bFlags, Type.FilterName, name)[0] as FieldInfo;
-                return fInfo.GetValue(obj);
+                BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+                FieldInfo fieldInfo = obj.GetType().FindMembers(MemberTypes.Field, bindingFlags, Type.FilterName, name)[0] as FieldInfo;
+                return fieldInfo.GetValue(obj);
             }
         }
     }

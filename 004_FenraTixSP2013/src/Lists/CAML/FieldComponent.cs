@@ -27,9 +27,9 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <param name="valueIsLookupId">If value is boolean don't care</param>
         internal FieldComponent(
             QueryComponent queryComponent,
-            String fieldInernalName,
+            String fieldInternalName,
             bool valueIsLookupId)
-            : this(queryComponent, fieldInernalName)
+            : this(queryComponent, fieldInternalName)
         {
             this.UseLookupId = valueIsLookupId;
         }
@@ -68,11 +68,11 @@ namespace FenraTix.SP2013.Lists.CAML
         {
             // Operators without a value still need a continuer, because the operator constructors
             // take one.
-            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, (FieldComponent)this);
+            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorIsNull(this.QueryComponent, continuer);
             // FTV.None marks that no value follows, so no Value element is produced.
             continuer.TypeOfValue = FTV.None;
-            this.Value = new ValueComponentNone(this.QueryComponent, (FieldComponent)this);
+            this.Value = new ValueComponentNone(this.QueryComponent, this);
 
             // Returns bool instead of a continuer, which ends the chain because no value can be
             // supplied.
@@ -82,10 +82,10 @@ namespace FenraTix.SP2013.Lists.CAML
         [OperatorMethodCall(typeof(OperatorIsNotNull))]
         public bool IsNotNull()
         {
-            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, (FieldComponent)this);
+            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorIsNotNull(this.QueryComponent, continuer);
             continuer.TypeOfValue = FTV.None;
-            this.Value = new ValueComponentNone(this.QueryComponent, (FieldComponent)this);
+            this.Value = new ValueComponentNone(this.QueryComponent, this);
             return true;
         }
         #endregion
@@ -97,10 +97,10 @@ namespace FenraTix.SP2013.Lists.CAML
         [OperatorMethodCall(typeof(OperatorMembership))]
         public bool Membership(MembershipScope scope)
         {
-            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, (FieldComponent)this);
+            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorMembership(scope, this.QueryComponent, continuer);
             continuer.TypeOfValue = FTV.None;
-            this.Value = new ValueComponentNone(this.QueryComponent, (FieldComponent)this);
+            this.Value = new ValueComponentNone(this.QueryComponent, this);
 
             return true;
         }
@@ -166,7 +166,7 @@ namespace FenraTix.SP2013.Lists.CAML
 
         private ValueContinueChain _Operation<T>() where T : OperatorBase
         {
-            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, (FieldComponent)this);
+            ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             // Every operator type used here must have a public constructor taking (QueryComponent,
             // continuer), or Activator throws at run time.
             this.ValueOperator = (OperatorBase)Activator.CreateInstance(typeof(T), this.QueryComponent, continuer);
@@ -176,7 +176,7 @@ namespace FenraTix.SP2013.Lists.CAML
 
         private ValueContinueChainMulti _OperationMulti<T>() where T : OperatorBase
         {
-            ValueContinueChainMulti continuer = new ValueContinueChainMulti(this.QueryComponent, (FieldComponent)this);
+            ValueContinueChainMulti continuer = new ValueContinueChainMulti(this.QueryComponent, this);
             // The constructor must accept a ValueContinueChainMulti for its second argument.
             this.ValueOperator = (OperatorBase)Activator.CreateInstance(typeof(T), this.QueryComponent, continuer);
 

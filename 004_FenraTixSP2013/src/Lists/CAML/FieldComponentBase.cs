@@ -65,20 +65,20 @@ namespace FenraTix.SP2013.Lists.CAML {
 			get {
 
 				// An empty name array yields an empty string.
-				string s = "";
+				string joinedNames = "";
 
 				// Joins the names with the separator and no trailing one, so {"Start", "End"}
 				// gives "Start;End" and a single name is returned unchanged.
 				for (int i = 0; i < internalNames.Count(); i++) {
 
-					s += internalNames[i];
+					joinedNames += internalNames[i];
 
 					if (i != internalNames.Count() - 1) {
-						s += MULTI_FIELD_NAME_SEPERATOR;
+						joinedNames += MULTI_FIELD_NAME_SEPERATOR;
 					}
 				}
 
-				return s;
+				return joinedNames;
 			}
 		}
 

@@ -164,58 +164,58 @@ namespace FenraTix.SP2013.Lists.CAML
         /// Parses the <see cref="T:Microsoft.SharePoint.WebPartPages.XsltListViewWebPart" /> ...
         /// ... FieldRef andd Fields XML values to search for recurring fields
         /// </summary>
-        /// <param name="lp">The element for the ... [FieldRef/Field/@Name]'s xml value.</param>
+        /// <param name="listPropertyElement">The element for the ... [FieldRef/Field/@Name]'s xml value.</param>
         /// <returns>A <see cref="T:FieldValue" /> instance with its properites set to the XML elements values</returns>
-        public static ListPropertyValue ParseFromXML(XElement lp)
+        public static ListPropertyValue ParseFromXML(XElement listPropertyElement)
         {
             // Select is the only required attribute. Every other attribute is optional and leaves
             // its property null when absent.
-            XAttribute at = lp.Attribute("Select");
-            if (at == null)
+            XAttribute attribute = listPropertyElement.Attribute("Select");
+            if (attribute == null)
                 throw new Exception(@"ListProperty name must have a select value");
 
             // Uses the public constructor, which skips the empty-select check of the internal one.
             // A Select attribute that is present but blank still parses.
-            ListPropertyValue slp = new ListPropertyValue(at.Value);
-            at = lp.Attribute("AutoHyperLink");
+            ListPropertyValue listProperty = new ListPropertyValue(attribute.Value);
+            attribute = listPropertyElement.Attribute("AutoHyperLink");
             // Convert.ToBoolean accepts "True" or "False" in any letter case, so the upper-case
             // "TRUE" written by Render reads back. Any other text throws a FormatException.
-            if (at != null) 
-                slp.AutoHyperLink = Convert.ToBoolean(at.Value);
+            if (attribute != null) 
+                listProperty.AutoHyperLink = Convert.ToBoolean(attribute.Value);
             
-            at = lp.Attribute("AutoHyperLinkNoEncoding");
-            if (at != null)
-                slp.AutoHyperLinkNoEncoding = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("AutoHyperLinkNoEncoding");
+            if (attribute != null)
+                listProperty.AutoHyperLinkNoEncoding = Convert.ToBoolean(attribute.Value);
                 
-            at = lp.Attribute("AutoNewLine");
-            if (at != null) 
-                slp.AutoNewLine = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("AutoNewLine");
+            if (attribute != null) 
+                listProperty.AutoNewLine = Convert.ToBoolean(attribute.Value);
                 
-            at = lp.Attribute("ExpandXML");
-            if (at != null) 
-                slp.ExpandXML = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("ExpandXML");
+            if (attribute != null) 
+                listProperty.ExpandXML = Convert.ToBoolean(attribute.Value);
                 
-            at = lp.Attribute("HTMLEncode");
-            if (at != null) 
-                slp.HTMLEncode = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("HTMLEncode");
+            if (attribute != null) 
+                listProperty.HTMLEncode = Convert.ToBoolean(attribute.Value);
 
-            at = lp.Attribute("StripWS");
-            if (at != null) 
-                slp.StripWS = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("StripWS");
+            if (attribute != null) 
+                listProperty.StripWS = Convert.ToBoolean(attribute.Value);
 
-            at = lp.Attribute("URLEncode");
-            if (at != null) 
-                slp.URLEncode = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("URLEncode");
+            if (attribute != null) 
+                listProperty.URLEncode = Convert.ToBoolean(attribute.Value);
                 
-            at = lp.Attribute("URLEncodeAsURL");
-            if (at != null) 
-                slp.URLEncodeAsURL = Convert.ToBoolean(at.Value);
+            attribute = listPropertyElement.Attribute("URLEncodeAsURL");
+            if (attribute != null) 
+                listProperty.URLEncodeAsURL = Convert.ToBoolean(attribute.Value);
 
             // Default is copied as raw text, including an empty value.
-            at = lp.Attribute("Default");
-            if (at != null)
-                slp.Default = at.Value;
-            return slp;
+            attribute = listPropertyElement.Attribute("Default");
+            if (attribute != null)
+                listProperty.Default = attribute.Value;
+            return listProperty;
         }
 
         // Private Methods (1) 

@@ -49,12 +49,12 @@ namespace FenraTix.SP2013.Lists.CAML
             get
             {
                 // The name is looked up once and cached. Every OperatorType member must carry
-                // OperatorNodeNameAttribute, or reading att fails.
+                // OperatorNodeNameAttribute, or reading attribute fails.
                 if (nodeName == null)
                 {
                     FieldInfo field = Operator.GetType().GetField(Operator.ToString());
-                    OperatorNodeNameAttribute att = field.GetCustomAttribute<OperatorNodeNameAttribute>();
-                    nodeName = att.NodeName;
+                    OperatorNodeNameAttribute attribute = field.GetCustomAttribute<OperatorNodeNameAttribute>();
+                    nodeName = attribute.NodeName;
                 }
                 return nodeName;
             }
@@ -67,38 +67,37 @@ namespace FenraTix.SP2013.Lists.CAML
         /// </summary>
         public static MethodCallExpression ParseSingleValueNode(Expression parentExpression, XElement valueElement)
         {
-            MethodCallExpression mce = null;
+            MethodCallExpression valueCall = null;
 
             XElement subValueElement = valueElement.Elements().FirstOrDefault();
 
             // A missing Type attribute, or one that does not name an FTV member, throws here.
             string valueType = valueElement.Attribute("Type").Value;
-            FTV fValType = (FTV)Enum.Parse(typeof(FTV), valueType);
+            FTV typeOfValue = (FTV)Enum.Parse(typeof(FTV), valueType);
             bool? includeTimeValue = null;
-            XAttribute itvAtt = valueElement.Attribute("IncludeTimeValue");
+            XAttribute includeTimeValueAttribute = valueElement.Attribute("IncludeTimeValue");
 
-            if (itvAtt != null)
-                includeTimeValue = Convert.ToBoolean(itvAtt.Value);
-            DateTime dt = DateTime.MinValue;
+            if (includeTimeValueAttribute != null)
+                includeTimeValue = Convert.ToBoolean(includeTimeValueAttribute.Value);
+            DateTime dateValue = DateTime.MinValue;
             // A DateTime value's text is read as a date (ISO 8601, kept in its own zone); other
             // types stay text.
-            if (fValType == FTV.DateTime)
-                DateTime.TryParse(valueElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dt);
+            if (typeOfValue == FTV.DateTime)
+                DateTime.TryParse(valueElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateValue);
             // With no child element, the element's text becomes the value.
             if (subValueElement == null)
             {
-                if (dt == DateTime.MinValue)
+                if (dateValue == DateTime.MinValue)
                 {
-                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(valueElement.Value));
+                    valueCall = Expression.Call(parentExpression, "Value", null, Expression.Constant(typeOfValue), Expression.Constant(valueElement.Value));
                 }
                 else if (includeTimeValue != null)
                 {
-                    bool b = includeTimeValue.Value;
-                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(dt), Expression.Constant(b));
+                    valueCall = Expression.Call(parentExpression, "Value", null, Expression.Constant(typeOfValue), Expression.Constant(dateValue), Expression.Constant(includeTimeValue.Value));
                 }
                 else
                 {
-                    mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(fValType), Expression.Constant(dt));
+                    valueCall = Expression.Call(parentExpression, "Value", null, Expression.Constant(typeOfValue), Expression.Constant(dateValue));
                 }
             }
             else if (subValueElement.Name == "Now" || subValueElement.Name == "Month" || subValueElement.Name == "Today")
@@ -111,19 +110,19 @@ namespace FenraTix.SP2013.Lists.CAML
                     int.TryParse(offsetAtt.Value, out offset);
                 // The element's local name must exactly match a SpecialDateValue member.
                 SpecialDateValue value = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), subValueElement.Name.LocalName);
-                mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(value), Expression.Constant(offset));
+                valueCall = Expression.Call(parentExpression, "Value", null, Expression.Constant(value), Expression.Constant(offset));
             }
             else if (subValueElement.Name == "UserID")
             {
-                mce = Expression.Call(parentExpression, "ValueUserID", null);
+                valueCall = Expression.Call(parentExpression, "ValueUserID", null);
             }
             else if (subValueElement.Name == "ListProperty")
             {
                 ListPropertyValue propValue = ListPropertyValue.ParseFromXML(subValueElement);
                 // The three false constants pick one Value overload for ListPropertyValue.
-                mce = Expression.Call(parentExpression, "Value", null, Expression.Constant(propValue), Expression.Constant(false), Expression.Constant(false), Expression.Constant(false));
+                valueCall = Expression.Call(parentExpression, "Value", null, Expression.Constant(propValue), Expression.Constant(false), Expression.Constant(false), Expression.Constant(false));
             }
-            return mce;
+            return valueCall;
         }
     }
 }

@@ -55,93 +55,93 @@ namespace FenraTix.SP2013.Lists.CAML
                 throw new Exception("Element cannot be null");
 
             // Grab the FieldRef sub node as that determines our field data and whether or not we utilize "Look up ID"
-            XElement FieldRef = el.Element("FieldRef");
+            XElement fieldRef = el.Element("FieldRef");
 
-            if (FieldRef == null)
+            if (fieldRef == null)
                 throw new Exception("FieldRef element must exist");
             
-            ParameterExpression p = Expression.Parameter(pe.Type, pe.Name);
+            ParameterExpression context = Expression.Parameter(pe.Type, pe.Name);
             // FieldRef must carry a Name attribute, or this line throws a NullReferenceException.
-            string fieldname = FieldRef.Attribute("Name").Value;
-            bool? LookupId = null;
-            if (FieldRef.Attribute("LookupId") != null)
+            string fieldName = fieldRef.Attribute("Name").Value;
+            bool? useLookupId = null;
+            if (fieldRef.Attribute("LookupId") != null)
             {
                 // Convert.ToBoolean accepts only "True" or "False" in any case and throws
                 // FormatException for other text.
-                LookupId = Convert.ToBoolean(FieldRef.Attribute("LookupId").Value);
+                useLookupId = Convert.ToBoolean(fieldRef.Attribute("LookupId").Value);
             }
             //CAML Implementation - Custom extension On Field
-            var qCAML = (from op in CAMLWriter.FieldComponentOperatorMethods
+            var operatorEntry = (from op in CAMLWriter.FieldComponentOperatorMethods
                         where op.Item1.GetType() == this.GetType()
                         select op).First();
 
-            MethodCallExpression fe = null;
+            MethodCallExpression fieldCall = null;
 
             //CAML Implementation - Custom extension On Field
-            if (LookupId.HasValue)
+            if (useLookupId.HasValue)
             {
                 // The two-argument Field overload is chosen only when LookupId was present, so the
                 // rendered FieldRef keeps or omits the attribute to match.
-                fe = Expression.Call((Expression)p, "Field", null, Expression.Constant(fieldname), Expression.Constant(LookupId.Value));
+                fieldCall = Expression.Call(context, "Field", null, Expression.Constant(fieldName), Expression.Constant(useLookupId.Value));
             }
             else
             {
-                fe = Expression.Call((Expression)p, "Field", null, Expression.Constant(fieldname));
+                fieldCall = Expression.Call(context, "Field", null, Expression.Constant(fieldName));
             }
 
             //CAML Implementation - Append Operator component onto the field
-	        MethodCallExpression TrueEq = Expression.Call(fe, qCAML.Item2);
+	        MethodCallExpression operatorCall = Expression.Call(fieldCall, operatorEntry.Item2);
 
-            XElement Value = el.Element("Values");
-            string attribvalue = "";
+            XElement valuesElement = el.Element("Values");
+            string valueTypeName = "";
             FieldTypeValue dataType = FieldTypeValue.None; //set default enumerable value as None
-            // The Values element must exist, since Value is not null-checked here. An empty Values
-            // list leaves cancast true and passes an empty DateTime sequence.
-            var ValueComponents = Value.Elements("Value");
-            var csparams = new List<object>();            
-            bool cancast = true;
+            // The Values element must exist, since valuesElement is not null-checked here. An empty Values
+            // list leaves canCast true and passes an empty DateTime sequence.
+            var valueElements = valuesElement.Elements("Value");
+            var values = new List<object>();            
+            bool canCast = true;
             bool includeTime = false;
 
             //parse out items in the <Value></Value> node
-            foreach (XElement vc in ValueComponents)
+            foreach (XElement valueElement in valueElements)
             {
-                XAttribute IncludeTimeValue = vc.Attribute("IncludeTimeValue");
-                if (IncludeTimeValue != null)
-                    includeTime = Convert.ToBoolean(IncludeTimeValue.Value);
-                DateTime d = DateTime.MinValue;
+                XAttribute includeTimeValueAttribute = valueElement.Attribute("IncludeTimeValue");
+                if (includeTimeValueAttribute != null)
+                    includeTime = Convert.ToBoolean(includeTimeValueAttribute.Value);
+                DateTime date = DateTime.MinValue;
 
                 // Each Value needs a Type attribute naming a FieldTypeValue member exactly, or
                 // Enum.Parse throws. Only the last Value's type reaches the Values call.
-                attribvalue = vc.Attribute("Type").Value;
-                dataType = (FieldTypeValue)Enum.Parse(typeof(FieldTypeValue), attribvalue);
+                valueTypeName = valueElement.Attribute("Type").Value;
+                dataType = (FieldTypeValue)Enum.Parse(typeof(FieldTypeValue), valueTypeName);
                 // A DateTime value's own text is read as a date (ISO 8601, kept in its own zone).
                 if (dataType == FieldTypeValue.DateTime)
-                    DateTime.TryParse(vc.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out d);
+                    DateTime.TryParse(valueElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out date);
 
-                XElement ValueChild = vc.Elements().FirstOrDefault();
+                XElement valueChild = valueElement.Elements().FirstOrDefault();
                 
                 // A value with no child element stays as raw text and turns casting off, unless it
                 // holds a parsed date.
-                if (ValueChild == null )
+                if (valueChild == null )
                 {
-                    if (d == DateTime.MinValue)
+                    if (date == DateTime.MinValue)
                     {
                         //Utilize the original value vs the converted value
-                        csparams.Add(vc.Value);
-                        cancast = false;
+                        values.Add(valueElement.Value);
+                        canCast = false;
                     } else
                     {
                         //Contains converted data so it cannot cast
-                        csparams.Add(d);
+                        values.Add(date);
                     }                    
                 }
-                else if (ValueChild.Name == "Now" || ValueChild.Name == "Month" || ValueChild.Name == "Today")
+                else if (valueChild.Name == "Now" || valueChild.Name == "Month" || valueChild.Name == "Today")
                 {
                     // Special dates become value components resolved later, so the list can no
                     // longer be cast to DateTime.
-                    cancast = false;
+                    canCast = false;
                     int offset = 0;
-                    XAttribute offsetAtt = ValueChild.Attribute("OffsetDays") ?? ValueChild.Attribute("Offset");
+                    XAttribute offsetAtt = valueChild.Attribute("OffsetDays") ?? valueChild.Attribute("Offset");
                     if (offsetAtt != null)
                     {
                         // OffsetDays, or Offset where a query spells it so; a missing or unparsable
@@ -149,39 +149,39 @@ namespace FenraTix.SP2013.Lists.CAML
                         int.TryParse(offsetAtt.Value, out offset);
                     }
 
-                    SpecialDateValue sdvtype = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), ValueChild.Name.LocalName);
-                    if (sdvtype == SpecialDateValue.Month)
-                        csparams.Add(new ValueComponentMonth(qc, (FieldComponentBase)qCAML.Item3));
-                    else if (sdvtype == SpecialDateValue.Now)
-                        csparams.Add(new ValueComponentNow(qc, (FieldComponentBase)qCAML.Item3));
-                    else if (sdvtype == SpecialDateValue.Today)
-                        csparams.Add(new ValueComponentToday(qc, (FieldComponentBase)qCAML.Item3) { Offset = offset });
+                    SpecialDateValue specialDate = (SpecialDateValue)Enum.Parse(typeof(SpecialDateValue), valueChild.Name.LocalName);
+                    if (specialDate == SpecialDateValue.Month)
+                        values.Add(new ValueComponentMonth(qc, operatorEntry.Item3));
+                    else if (specialDate == SpecialDateValue.Now)
+                        values.Add(new ValueComponentNow(qc, operatorEntry.Item3));
+                    else if (specialDate == SpecialDateValue.Today)
+                        values.Add(new ValueComponentToday(qc, operatorEntry.Item3) { Offset = offset });
                 }
-                else if (ValueChild.Name == "UserID") //If a user UserID tag is found then it is treated as a string
+                else if (valueChild.Name == "UserID") //If a user UserID tag is found then it is treated as a string
                 {
-                    cancast = false;
-                    csparams.Add(new ValueComponentUserID(qc, (FieldComponentBase)qCAML.Item3));
+                    canCast = false;
+                    values.Add(new ValueComponentUserID(qc, operatorEntry.Item3));
                 }
-                else if (ValueChild.Name == "ListProperty")
+                else if (valueChild.Name == "ListProperty")
                 {
                     //SHOULD LOOK LIKE:
                     //< Value Type = "ListProperty" >
                     //  < ListProperty Name = "ID" > 4 </ListProperty >
                     //</ Value >
-                    cancast = false;
-                    ListPropertyValue listProperty = ListPropertyValue.ParseFromXML(ValueChild);
-                    csparams.Add(listProperty);
+                    canCast = false;
+                    ListPropertyValue listProperty = ListPropertyValue.ParseFromXML(valueChild);
+                    values.Add(listProperty);
                 }
             }
-            MethodCallExpression ret = null;
-            // cancast is still true only when no branch cleared it, so every collected item is a
+            MethodCallExpression valuesCall = null;
+            // canCast is still true only when no branch cleared it, so every collected item is a
             // DateTime and Cast<DateTime> cannot fail; the dates keep the IncludeTimeValue read. A
             // child element that matches no branch adds nothing.
-            if (cancast)
-                ret = Expression.Call(TrueEq, "Values", null, Expression.Constant(dataType), Expression.Constant(csparams.Cast<DateTime>()), Expression.Constant(includeTime)); //build thr Values node
+            if (canCast)
+                valuesCall = Expression.Call(operatorCall, "Values", null, Expression.Constant(dataType), Expression.Constant(values.Cast<DateTime>()), Expression.Constant(includeTime)); //build thr Values node
             else
-                ret = Expression.Call(TrueEq, "Values", null, Expression.Constant(dataType), Expression.Constant(csparams.ToArray())); //build thr Values node
-            return ret;
+                valuesCall = Expression.Call(operatorCall, "Values", null, Expression.Constant(dataType), Expression.Constant(values.ToArray())); //build thr Values node
+            return valuesCall;
         }
 
         /// <summary>

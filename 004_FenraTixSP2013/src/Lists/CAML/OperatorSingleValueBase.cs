@@ -71,27 +71,27 @@ namespace FenraTix.SP2013.Lists.CAML
 
             // Finds the operator method registered for this concrete operator type. First throws
             // InvalidOperationException if no entry matches.
-            Tuple<OperatorBase, MethodInfo, FieldComponentBase> o = CAMLWriter.FieldComponentOperatorMethods.First(p => p.Item1.GetType() == this.GetType());
+            Tuple<OperatorBase, MethodInfo, FieldComponentBase> operatorEntry = CAMLWriter.FieldComponentOperatorMethods.First(p => p.Item1.GetType() == this.GetType());
 
-            MethodCallExpression callLambda = null;
+            MethodCallExpression fieldCall = null;
 
             // Passes the flag only when LookupId was present, so the one-argument Field overload
             // is called otherwise. Expression.Call binds by name and argument types.
             if (useLookup.HasValue)
             {
-                callLambda = Expression.Call(context, "Field", null, Expression.Constant(fieldName), Expression.Constant(useLookup.Value));
+                fieldCall = Expression.Call(context, "Field", null, Expression.Constant(fieldName), Expression.Constant(useLookup.Value));
             }
             else
             {
-                callLambda = Expression.Call(context, "Field", null, Expression.Constant(fieldName));
+                fieldCall = Expression.Call(context, "Field", null, Expression.Constant(fieldName));
             }
 
 
             // Chains the operator method onto the result of Field(...).
-            MethodCallExpression methodExpression = ParseOperatorElementIntoExpression(callLambda, el, o.Item2);
+            MethodCallExpression methodExpression = ParseOperatorElementIntoExpression(fieldCall, el, operatorEntry.Item2);
 
             // hnadle the value if we need one
-            if (o.Item2.ReturnParameter.ParameterType.IsSubclassOf(typeof(ValueContinueBase)))
+            if (operatorEntry.Item2.ReturnParameter.ParameterType.IsSubclassOf(typeof(ValueContinueBase)))
             {
                 // get the value element from which we will parse the value
                 XElement valueEl = el.Element("Value");
@@ -120,9 +120,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <returns></returns>
         public override MethodCallExpression ParseOperatorElementIntoExpression(Expression parentExpression, System.Xml.Linq.XElement operatorElement, MethodInfo mi)
         {
-            MethodCallExpression callRender = Expression.Call(parentExpression, mi);
-
-            return callRender;
+            return Expression.Call(parentExpression, mi);
 
         }
 

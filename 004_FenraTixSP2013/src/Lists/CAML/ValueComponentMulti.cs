@@ -36,13 +36,13 @@ namespace FenraTix.SP2013.Lists.CAML
             {
                 foreach (var value in Values)
                 {
-                    ValueComponentBase vcb = null;
+                    ValueComponentBase valueComponent = null;
                     // Nested components render themselves. IncludeTimeValue and TypeOfValue on
                     // this component do not apply to them.
                     if (value is ValueComponentBase)
                     {
-                        vcb = (ValueComponentBase)value;
-                        vcb.Render(sb);
+                        valueComponent = (ValueComponentBase)value;
+                        valueComponent.Render(sb);
                         continue;
                     }
                     else if (value is SpecialDateValue)
@@ -53,20 +53,20 @@ namespace FenraTix.SP2013.Lists.CAML
                         switch ((SpecialDateValue)value)
                         {
                             case SpecialDateValue.Today:
-                                vcb = new ValueComponentToday(QueryComponent, Field);
+                                valueComponent = new ValueComponentToday(QueryComponent, Field);
                                 break;
                             case SpecialDateValue.Now:
-                                vcb = new ValueComponentNow(QueryComponent, Field);
+                                valueComponent = new ValueComponentNow(QueryComponent, Field);
                                 break;
                             case SpecialDateValue.Month:
-                                vcb = new ValueComponentMonth(QueryComponent, Field);
+                                valueComponent = new ValueComponentMonth(QueryComponent, Field);
                                 break;
                         }
-                        if (vcb != null)
+                        if (valueComponent != null)
                         {
                             QueryComponent.Value = this;
                             if (Field != null) Field.Value = this;
-                            vcb.Render(sb);
+                            valueComponent.Render(sb);
                         }
                         continue;
                     }

@@ -113,10 +113,10 @@ namespace FenraTix.SP2013.Lists.Fields
                 char leadSeparator = separatorString[0];
                 char followSeparator = separatorString[1];
                 // A doubled lead char (";;") escapes a literal separator inside an item. It is
-                // collapsed back to one char only when the bomb flag was set for that item.
+                // collapsed back to one char only when hasEscapedSeparator was set for that item.
                 string fullSeparator = new String(leadSeparator, 2);
                 string halfSeparator = new String(leadSeparator, 1);
-                int leadFollow = 0;
+                int itemStart = 0;
                 // A leading pair (as in ";#a;#b") is skipped so it does not yield an item. An
                 // empty string is recorded for it only if includeEmpty is set.
                 if (fieldValue.StartsWith(separatorString, StringComparison.Ordinal))
@@ -125,12 +125,12 @@ namespace FenraTix.SP2013.Lists.Fields
                     {
                         subColumnValues.Add(String.Empty);
                     }
-                    leadFollow = separatorString.Length;
+                    itemStart = separatorString.Length;
                 }
-                // leadFollow marks where the current item starts. i scans ahead until it reaches
+                // itemStart marks where the current item starts. i scans ahead until it reaches
                 // the next separator pair or the end of the string.
-                int i = leadFollow;
-                bool bomb = false;
+                int i = itemStart;
+                bool hasEscapedSeparator = false;
                 while (i < fieldValue.Length)
                 {
                     if (fieldValue[i] == leadSeparator)
@@ -150,25 +150,25 @@ namespace FenraTix.SP2013.Lists.Fields
                                 return false;
                             }
                             // An escaped pair is stepped over as a whole so its second char is not
-                            // taken as a new lead. The bomb flag records that this item needs
+                            // taken as a new lead. hasEscapedSeparator records that this item needs
                             // unescaping.
                             i++;
-                            bomb = true;
+                            hasEscapedSeparator = true;
                             continue;
                         }
                         else
                         {
                             // A non-empty item ends here. Example: in "a;;b;#c" the first item is
                             // "a;;b", which becomes "a;b" after unescaping.
-                            if ((i - 1) > leadFollow)
+                            if ((i - 1) > itemStart)
                             {
-                                var value = fieldValue.Substring(leadFollow, (i - leadFollow) - 1);
-                                if (bomb)
+                                var value = fieldValue.Substring(itemStart, (i - itemStart) - 1);
+                                if (hasEscapedSeparator)
                                 {
                                     value = value.Replace(fullSeparator, halfSeparator);
                                 }
                                 subColumnValues.Add(value);
-                                bomb = false;
+                                hasEscapedSeparator = false;
                             }
                             else
                             {
@@ -177,7 +177,7 @@ namespace FenraTix.SP2013.Lists.Fields
                                 subColumnValues.Add(String.Empty);
                             }
                             i++;
-                            leadFollow = i;
+                            itemStart = i;
                             continue;
                         }
                     }
@@ -185,10 +185,10 @@ namespace FenraTix.SP2013.Lists.Fields
                 }
                 // The text after the last pair is the final item. Example: ";#a;#b" gives ["a",
                 // "b"].
-                if (i > leadFollow)
+                if (i > itemStart)
                 {
-                    var value = fieldValue.Substring(leadFollow, i - leadFollow);
-                    if (bomb)
+                    var value = fieldValue.Substring(itemStart, i - itemStart);
+                    if (hasEscapedSeparator)
                     {
                         value = value.Replace(fullSeparator, halfSeparator);
                     }

@@ -22,10 +22,10 @@ namespace FenraTix.SP2013.Lists.Views
         /// <summary>
         /// Initializes a new instance of the <see cref="FieldSortComparer" /> class.
         /// </summary>
-        /// <param name="c">The c.</param>
-        public FieldSortComparer(System.Collections.IComparer c)
+        /// <param name="comparer">The comparer.</param>
+        public FieldSortComparer(System.Collections.IComparer comparer)
         {
-            comp = c;
+            comp = comparer;
         }
 
         #endregion Constructors

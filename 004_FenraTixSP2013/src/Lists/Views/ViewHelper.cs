@@ -33,11 +33,11 @@ namespace FenraTix.SP2013.Lists.Views
             // document; the null and empty check that follows is always true because Concat always
             // returns the wrapper tags.
             string viewFieldXml = string.Concat("<ProjectedFields>", view.ProjectedFields, "</ProjectedFields>");
-            var response = new XmlDocument();
+            var document = new XmlDocument();
             if ((viewFieldXml != null) && (viewFieldXml != string.Empty))
             {
-                response.LoadXml(viewFieldXml);
-                XmlNodeList xmlNodeList = response.FirstChild.ChildNodes;
+                document.LoadXml(viewFieldXml);
+                XmlNodeList xmlNodeList = document.FirstChild.ChildNodes;
                 if (xmlNodeList == null)
                 {
                     // This returns null rather than an empty info, so callers cannot assume a
@@ -182,8 +182,8 @@ namespace FenraTix.SP2013.Lists.Views
                 list.AddRange(projectedFields);
 
             // Sorts case-insensitively using the given culture, falling back to the web's locale.
-            var compares = new FieldSortComparer(new CaseInsensitiveComparer(culture != null ? culture : spFields.Web.Locale));
-            list.Sort(compares);
+            var comparer = new FieldSortComparer(new CaseInsensitiveComparer(culture != null ? culture : spFields.Web.Locale));
+            list.Sort(comparer);
             return list;
         }
 
@@ -788,108 +788,108 @@ namespace FenraTix.SP2013.Lists.Views
         #endregion View
 
         #region Helpers
-        private static Dictionary<string, FilterOperation> GetFilterOperationsFromUrl(NameValueCollection coll)
+        private static Dictionary<string, FilterOperation> GetFilterOperationsFromUrl(NameValueCollection queryStringValues)
         {
             // Maps a filter index to the field name taken from a FilterField or FilterFields key;
             // the second dictionary maps that field name to its parsed filter.
-            var dictionary = new Dictionary<int, string>();
-            var dictionary2 = new Dictionary<string, FilterOperation>();
+            var fieldNamesByIndex = new Dictionary<int, string>();
+            var filtersByField = new Dictionary<string, FilterOperation>();
             Type type = typeof(FilterOperation);
             // Keys are handled in collection order, so a FilterValue key must come after the
             // FilterField key with the same digit or the whole parse returns null.
-            foreach (string str in coll.AllKeys)
+            foreach (string queryKey in queryStringValues.AllKeys)
             {
-                if (!string.IsNullOrEmpty(str))
+                if (!string.IsNullOrEmpty(queryKey))
                 {
-                    int num;
-                    string str2;
+                    int multiFieldIndex;
+                    string multiFieldName;
                     // "FilterFields" is tested before "FilterField" and "FilterValues" before
                     // "FilterValue" because each shorter prefix also matches the longer key, so
                     // reversing either pair would misclassify the multi-value keys.
-                    if (str.StartsWith("FilterFields", StringComparison.Ordinal))
+                    if (queryKey.StartsWith("FilterFields", StringComparison.Ordinal))
                     {
                         // Each filter key's index is taken from its last character only, so
                         // indexes run 0 to 9; "FilterField12" reads as 2, and a key not ending in
                         // a digit throws a FormatException.
-                        num = int.Parse(str.Substring(str.Length - 1), CultureInfo.InvariantCulture);
+                        multiFieldIndex = int.Parse(queryKey.Substring(queryKey.Length - 1), CultureInfo.InvariantCulture);
                         // Only the first value is read when a key repeats in the query string.
-                        str2 = coll.GetValues(str)[0];
-                        if (str2 != null)
+                        multiFieldName = queryStringValues.GetValues(queryKey)[0];
+                        if (multiFieldName != null)
                         {
                             // A second key with the same trailing digit, such as FilterField1 and
                             // FilterFields1, makes Dictionary.Add throw an ArgumentException.
-                            dictionary.Add(num, str2);
+                            fieldNamesByIndex.Add(multiFieldIndex, multiFieldName);
                         }
                     }
                     else
                     {
-                        string str3;
-                        int num2;
-                        if (str.StartsWith("FilterField", StringComparison.Ordinal))
+                        string fieldName;
+                        int fieldIndex;
+                        if (queryKey.StartsWith("FilterField", StringComparison.Ordinal))
                         {
-                            num2 = int.Parse(str.Substring(str.Length - 1), CultureInfo.InvariantCulture);
-                            str3 = coll.GetValues(str)[0];
-                            if (str3 != null)
+                            fieldIndex = int.Parse(queryKey.Substring(queryKey.Length - 1), CultureInfo.InvariantCulture);
+                            fieldName = queryStringValues.GetValues(queryKey)[0];
+                            if (fieldName != null)
                             {
-                                dictionary.Add(num2, str3);
+                                fieldNamesByIndex.Add(fieldIndex, fieldName);
                             }
                         }
                         else
                         {
-                            int num3;
-                            if (str.StartsWith("FilterValues", StringComparison.Ordinal))
+                            int valueIndex;
+                            if (queryKey.StartsWith("FilterValues", StringComparison.Ordinal))
                             {
-                                num3 = int.Parse(str.Substring(str.Length - 1), CultureInfo.InvariantCulture);
-                                if (!dictionary.ContainsKey(num3))
+                                valueIndex = int.Parse(queryKey.Substring(queryKey.Length - 1), CultureInfo.InvariantCulture);
+                                if (!fieldNamesByIndex.ContainsKey(valueIndex))
                                 {
                                     // A value whose index has no matching field key makes the
                                     // whole result null, not just a skipped entry, so callers must
                                     // test for null.
                                     return null;
                                 }
-                                string key = dictionary[num3];
+                                string valueFieldName = fieldNamesByIndex[valueIndex];
                                 // Only the first multi-value filter for a field is kept; later
                                 // ones for the same field are ignored.
-                                if (!dictionary2.ContainsKey(key))
+                                if (!filtersByField.ContainsKey(valueFieldName))
                                 {
                                     var item = new FilterOperation
                                                    {
-                                                       FilterValue = coll.GetValues(str)[0],
+                                                       FilterValue = queryStringValues.GetValues(queryKey)[0],
                                                        OperationType = "In"
                                                    };
                                     // IsFromQueryString and IsMultipleFilter are non-public
                                     // instance properties reached by reflection; if either cannot
                                     // be found, GetProperty returns null and the SetValue call
                                     // that follows throws.
-                                    PropertyInfo property = type.GetProperty("IsFromQueryString", BindingFlags.NonPublic | BindingFlags.Instance);
-                                    PropertyInfo info2 = type.GetProperty("IsMultipleFilter", BindingFlags.NonPublic | BindingFlags.Instance);
-                                    property.SetValue(item, true, null);
-                                    info2.SetValue(item, true, null);
-                                    dictionary2.Add(key, item);
+                                    PropertyInfo isFromQueryStringProperty = type.GetProperty("IsFromQueryString", BindingFlags.NonPublic | BindingFlags.Instance);
+                                    PropertyInfo isMultipleFilterProperty = type.GetProperty("IsMultipleFilter", BindingFlags.NonPublic | BindingFlags.Instance);
+                                    isFromQueryStringProperty.SetValue(item, true, null);
+                                    isMultipleFilterProperty.SetValue(item, true, null);
+                                    filtersByField.Add(valueFieldName, item);
                                 }
                                 continue;
                             }
-                            if (str.StartsWith("FilterValue", StringComparison.Ordinal))
+                            if (queryKey.StartsWith("FilterValue", StringComparison.Ordinal))
                             {
-                                num3 = int.Parse(str.Substring(str.Length - 1), CultureInfo.InvariantCulture);
-                                if (!dictionary.ContainsKey(num3))
+                                valueIndex = int.Parse(queryKey.Substring(queryKey.Length - 1), CultureInfo.InvariantCulture);
+                                if (!fieldNamesByIndex.ContainsKey(valueIndex))
                                 {
                                     return null;
                                 }
-                                string str5 = dictionary[num3];
-                                var operation2 = new FilterOperation {FilterValue = coll.GetValues(str)[0]};
-                                PropertyInfo info3 = type.GetProperty("IsFromQueryString", BindingFlags.NonPublic | BindingFlags.Instance);
-                                info3.SetValue(operation2, true, null);
+                                string valueFieldName = fieldNamesByIndex[valueIndex];
+                                var operation = new FilterOperation {FilterValue = queryStringValues.GetValues(queryKey)[0]};
+                                PropertyInfo isFromQueryStringProperty = type.GetProperty("IsFromQueryString", BindingFlags.NonPublic | BindingFlags.Instance);
+                                isFromQueryStringProperty.SetValue(operation, true, null);
                                 // Unlike the multi-value branch, this uses Add without a
                                 // ContainsKey check, so a second single-value filter on the same
                                 // field throws.
-                                dictionary2.Add(str5, operation2);
+                                filtersByField.Add(valueFieldName, operation);
                             }
                         }
                     }
                 }
             }
-            return dictionary2;
+            return filtersByField;
         }
 
         /// <summary>
@@ -908,9 +908,9 @@ namespace FenraTix.SP2013.Lists.Views
 
             // MoveToContent places the reader on the Query element so ReadInnerXml returns its
             // children without the wrapper tag.
-            XmlReader r = queryElement.CreateReader();
-            r.MoveToContent();
-            view.Query = r.ReadInnerXml();
+            XmlReader reader = queryElement.CreateReader();
+            reader.MoveToContent();
+            view.Query = reader.ReadInnerXml();
         }
 
         private static XElement GetViewQuery(SPView view)
@@ -921,8 +921,7 @@ namespace FenraTix.SP2013.Lists.Views
             //get our actual document
             var query = XDocument.Parse(queryXML);
 
-            XElement root = query.Element("Query");
-            return root;
+            return query.Element("Query");
         }
 
         private static SPField GetProjectedFieldFromXml(SPFieldCollection spFieldCol, XmlNode node)
@@ -931,22 +930,20 @@ namespace FenraTix.SP2013.Lists.Views
             {
                 return null;
             }
-            string strName = GetNamedStringItem(node, "Name");
+            string fieldName = GetNamedStringItem(node, "Name");
 
             // Each projected entry becomes a lookup-type placeholder keyed by its Name attribute,
             // with CountRelated set; IsFieldGroupable therefore always rejects these placeholders.
-            SPField field = new SPFieldDummyProjected(spFieldCol, "Lookup", strName) { CountRelated = true };
-
-            return field;
+            return new SPFieldDummyProjected(spFieldCol, "Lookup", fieldName) { CountRelated = true };
         }
 
         /// <summary>
         /// Returns null when the attribute is missing, so a projected field may carry a null name.
         /// </summary>
-        private static string GetNamedStringItem(XmlNode node, string strName)
+        private static string GetNamedStringItem(XmlNode node, string attributeName)
         {
             XmlAttributeCollection attributes = node.Attributes;
-            XmlNode item = attributes.GetNamedItem(strName);
+            XmlNode item = attributes.GetNamedItem(attributeName);
             if (item == null)
             {
                 return null;

@@ -58,7 +58,7 @@ namespace FenraTix.SP2013.Lists.Views
 
             // Sorting happens before the view-type check, so it runs for calendar and threaded
             // views too.
-            List<SPField> SortedFields = ViewHelper.SortFields(List.Fields, projInfo.Fields, null);
+            List<SPField> sortedFields = ViewHelper.SortFields(List.Fields, projInfo.Fields, null);
 
             if (ViewType.ToLower() != "calendar" && !ViewThreaded)
             {
@@ -82,7 +82,7 @@ namespace FenraTix.SP2013.Lists.Views
                     }
                 }
 
-                foreach (SPField spField in SortedFields)
+                foreach (SPField spField in sortedFields)
                 {
                     if (ViewHelper.ShowFieldInView(spField, View))
                     {

@@ -65,13 +65,13 @@ namespace FenraTix.Tests
         public void BuiltQueryRendersAsItsParse()
         {
             CAMLWriter built = new CAMLWriter().Where(q =>
-                ((q.Field("Title").Equal().Value(FTV.Text, "Old") || q.Field("Status").NotEqual().Value(FTV.Choice, "Open"))
-                    || (q.Field("Amount").GreaterThan().Value(FTV.Number, "10") && q.Field("Modified").LessThan().Value(SpecialDateValue.Now, 0)))
+                ((q.Field("Title").Equal().Value(FieldTypeValue.Text, "Old") || q.Field("Status").NotEqual().Value(FieldTypeValue.Choice, "Open"))
+                    || (q.Field("Amount").GreaterThan().Value(FieldTypeValue.Number, "10") && q.Field("Modified").LessThan().Value(SpecialDateValue.Now, 0)))
                 && (((q.Field("Created").GreaterThanOrEqualTo().Value(SpecialDateValue.Today, -30) && q.Field("Expires").LessThanOrEqualTo().Value(SpecialDateValue.Today, 0))
-                        || (q.Field("Body").Contains().Value(FTV.Note, "draft") && q.Field("FileLeafRef").BeginsWith().Value(FTV.Text, "tmp")))
+                        || (q.Field("Body").Contains().Value(FieldTypeValue.Note, "draft") && q.Field("FileLeafRef").BeginsWith().Value(FieldTypeValue.Text, "tmp")))
                     && ((q.Field("Approver").IsNull() || q.Field("Category").IsNotNull())
-                        && ((q.Field("Author", true).In().Values(FTV.Integer, new object[] { new ValueComponentUserID(new QueryComponent(), null), "7" })
-                                || q.Field("Tags").Includes().Value(FTV.Lookup, "Archive"))
+                        && ((q.Field("Author", true).In().Values(FieldTypeValue.Integer, new object[] { new ValueComponentUserID(new QueryComponent(), null), "7" })
+                                || q.Field("Tags").Includes().Value(FieldTypeValue.Lookup, "Archive"))
                             && (q.Field("AssignedTo").Membership(MembershipScope.CurrentUserGroups)
                                 && q.Fields("EventDate", "EndDate", "RecurrenceID").DateRangesOverlap().Value(SpecialDateValue.Month, 0))))));
             built.OrderByFields.Add(new KeyValuePair<string, bool>("Modified", false));
@@ -141,7 +141,7 @@ namespace FenraTix.Tests
         [Fact]
         public void BuiltListWithASpecialDateRendersTheSameEachTime()
         {
-            CAMLWriter cw = new CAMLWriter().Where(q => q.Field("Due").In().Values(FTV.DateTime, new object[] { SpecialDateValue.Today, "2020-01-01T00:00:00Z" }));
+            CAMLWriter cw = new CAMLWriter().Where(q => q.Field("Due").In().Values(FieldTypeValue.DateTime, new object[] { SpecialDateValue.Today, "2020-01-01T00:00:00Z" }));
             string first = cw.ToCAMLQuery(false);
 
             Assert.Equal(Norm("<Where><In><FieldRef Name='Due' /><Values><Value Type='DateTime'><Today /></Value><Value Type='DateTime'>2020-01-01T00:00:00Z</Value></Values></In></Where>"), Norm(first));
@@ -152,8 +152,8 @@ namespace FenraTix.Tests
         public void BuiltDatesAreWrittenAsIso8601()
         {
             DateTime day = new DateTime(2020, 1, 2, 3, 4, 5);
-            CAMLWriter cw = new CAMLWriter().Where(q => q.Field("Start").Equal().Value(FTV.DateTime, day, true)
-                && q.Field("End").In().Values(FTV.DateTime, new[] { day, day.AddDays(1) }, false));
+            CAMLWriter cw = new CAMLWriter().Where(q => q.Field("Start").Equal().Value(FieldTypeValue.DateTime, day, true)
+                && q.Field("End").In().Values(FieldTypeValue.DateTime, new[] { day, day.AddDays(1) }, false));
 
             Assert.Equal(Norm("<Where><And><Eq><FieldRef Name='Start' /><Value Type='DateTime' IncludeTimeValue='TRUE'>2020-01-02T03:04:05Z</Value></Eq>" +
                 "<In><FieldRef Name='End' /><Values><Value Type='DateTime' IncludeTimeValue='FALSE'>2020-01-02T03:04:05Z</Value>" +

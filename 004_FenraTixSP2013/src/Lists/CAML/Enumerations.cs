@@ -20,7 +20,7 @@ namespace FenraTix.SP2013.Lists.CAML
     /// <summary>
     /// Field value types used for CAML values; None means no field type is given.
     /// </summary>
-    public enum FTV
+    public enum FieldTypeValue
     {
         // No field type
         None,

@@ -70,8 +70,8 @@ namespace FenraTix.SP2013.Lists.CAML
             // take one.
             ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorIsNull(this.QueryComponent, continuer);
-            // FTV.None marks that no value follows, so no Value element is produced.
-            continuer.TypeOfValue = FTV.None;
+            // FieldTypeValue.None marks that no value follows, so no Value element is produced.
+            continuer.TypeOfValue = FieldTypeValue.None;
             this.Value = new ValueComponentNone(this.QueryComponent, this);
 
             // Returns bool instead of a continuer, which ends the chain because no value can be
@@ -84,7 +84,7 @@ namespace FenraTix.SP2013.Lists.CAML
         {
             ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorIsNotNull(this.QueryComponent, continuer);
-            continuer.TypeOfValue = FTV.None;
+            continuer.TypeOfValue = FieldTypeValue.None;
             this.Value = new ValueComponentNone(this.QueryComponent, this);
             return true;
         }
@@ -99,7 +99,7 @@ namespace FenraTix.SP2013.Lists.CAML
         {
             ValueContinueChain continuer = new ValueContinueChain(this.QueryComponent, this);
             this.ValueOperator = new OperatorMembership(scope, this.QueryComponent, continuer);
-            continuer.TypeOfValue = FTV.None;
+            continuer.TypeOfValue = FieldTypeValue.None;
             this.Value = new ValueComponentNone(this.QueryComponent, this);
 
             return true;

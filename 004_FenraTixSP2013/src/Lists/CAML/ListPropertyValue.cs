@@ -17,7 +17,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// Initializes a new instance of the <see cref="ListPropertyValue"/> class.
         /// </summary>
         /// <param name="select">The name of the property to query for.</param>
-        public ListPropertyValue(string select) : base(null, null, FTV.None)
+        public ListPropertyValue(string select) : base(null, null, FieldTypeValue.None)
         {
             // The public constructor does not validate select. Null or blank is accepted here and
             // reaches Render unchanged.
@@ -32,7 +32,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <param name="field">The list field being used.</param>
         /// <param name="typeOfValue">The type of value.</param>
         /// <exception cref="System.ArgumentException">If a select value is not given.</exception>
-        internal ListPropertyValue(string select, QueryComponent queryComponent, FieldComponentBase field, FTV typeOfValue) : base(queryComponent, field, typeOfValue)
+        internal ListPropertyValue(string select, QueryComponent queryComponent, FieldComponentBase field, FieldTypeValue typeOfValue) : base(queryComponent, field, typeOfValue)
         {
             // The whitespace test already covers null and empty. It rejects "", "  " and null
             // alike.

@@ -71,9 +71,9 @@ namespace FenraTix.SP2013.Lists.CAML
 
             XElement subValueElement = valueElement.Elements().FirstOrDefault();
 
-            // A missing Type attribute, or one that does not name an FTV member, throws here.
+            // A missing Type attribute, or one that does not name a FieldTypeValue member, throws here.
             string valueType = valueElement.Attribute("Type").Value;
-            FTV typeOfValue = (FTV)Enum.Parse(typeof(FTV), valueType);
+            FieldTypeValue typeOfValue = (FieldTypeValue)Enum.Parse(typeof(FieldTypeValue), valueType);
             bool? includeTimeValue = null;
             XAttribute includeTimeValueAttribute = valueElement.Attribute("IncludeTimeValue");
 
@@ -82,7 +82,7 @@ namespace FenraTix.SP2013.Lists.CAML
             DateTime dateValue = DateTime.MinValue;
             // A DateTime value's text is read as a date (ISO 8601, kept in its own zone); other
             // types stay text.
-            if (typeOfValue == FTV.DateTime)
+            if (typeOfValue == FieldTypeValue.DateTime)
                 DateTime.TryParse(valueElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateValue);
             // With no child element, the element's text becomes the value.
             if (subValueElement == null)

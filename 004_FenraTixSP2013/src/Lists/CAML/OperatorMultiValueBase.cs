@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
-using FieldTypeValue = FenraTix.SP2013.Lists.CAML.FTV;
 
 namespace FenraTix.SP2013.Lists.CAML
 {

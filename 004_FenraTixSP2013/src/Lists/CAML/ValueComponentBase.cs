@@ -10,7 +10,7 @@ namespace FenraTix.SP2013.Lists.CAML
     {
         public abstract void Render(StringBuilder sb);
 
-        public ValueComponentBase(QueryComponent queryComponent, FieldComponentBase field, FTV typeOfValue)
+        public ValueComponentBase(QueryComponent queryComponent, FieldComponentBase field, FieldTypeValue typeOfValue)
         {
             QueryComponent = queryComponent;
             // queryComponent must not be null, since it is written to at once. Building a second
@@ -34,7 +34,7 @@ namespace FenraTix.SP2013.Lists.CAML
             get;
             internal set;
         }
-        public FTV TypeOfValue
+        public FieldTypeValue TypeOfValue
         {
             get;
             set;

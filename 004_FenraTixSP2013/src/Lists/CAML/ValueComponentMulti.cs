@@ -15,7 +15,7 @@ namespace FenraTix.SP2013.Lists.CAML
     /// </summary>
     public class ValueComponentMulti : ValueComponentBase
     {
-        public ValueComponentMulti(IEnumerable<object> values, QueryComponent queryComponent, FieldComponentBase field, FTV typeOfValue)
+        public ValueComponentMulti(IEnumerable<object> values, QueryComponent queryComponent, FieldComponentBase field, FieldTypeValue typeOfValue)
             : base(queryComponent, field, typeOfValue)
         {
             Values = values;

@@ -9,7 +9,7 @@ namespace FenraTix.SP2013.Lists.CAML
     public class ValueComponentNone : ValueComponentBase
     {
         public ValueComponentNone(QueryComponent queryComponent, FieldComponentBase field)
-            : base(queryComponent, field, FTV.None)
+            : base(queryComponent, field, FieldTypeValue.None)
         {
         }
 

@@ -9,7 +9,7 @@ namespace FenraTix.SP2013.Lists.CAML {
 		/// </summary>
 		/// <param name="queryComponent">The query component.</param>
 		/// <param name="field">The dynaimc field.</param>
-		public ValueComponentNow(QueryComponent queryComponent, FieldComponentBase field) : base(queryComponent, field, FTV.None) { }
+		public ValueComponentNow(QueryComponent queryComponent, FieldComponentBase field) : base(queryComponent, field, FieldTypeValue.None) { }
 
 		/// <summary>
 		/// Renders the value.

@@ -12,7 +12,7 @@ namespace FenraTix.SP2013.Lists.CAML
     /// </summary>
     public class ValueComponentSingle : ValueComponentBase
     {
-        public ValueComponentSingle(object value, QueryComponent queryComponent, FieldComponentBase field, FTV fieldValueType)
+        public ValueComponentSingle(object value, QueryComponent queryComponent, FieldComponentBase field, FieldTypeValue fieldValueType)
             : base(queryComponent, field, fieldValueType)
         {
             Value = value;

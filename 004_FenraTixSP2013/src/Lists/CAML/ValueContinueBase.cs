@@ -26,6 +26,6 @@ namespace FenraTix.SP2013.Lists.CAML {
 		/// <summary>
 		/// The type of value the field supports.
 		/// </summary>
-		public FTV TypeOfValue { get; set; }
+		public FieldTypeValue TypeOfValue { get; set; }
 	}
 }

@@ -15,7 +15,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <summary>
         /// A value written as given, with the given Type.
         /// </summary>
-        public bool Value(FTV typeOfValue, string value)
+        public bool Value(FieldTypeValue typeOfValue, string value)
         {
             return SingleValue(typeOfValue, value, null);
         }
@@ -23,7 +23,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <summary>
         /// A date, written as ISO 8601 text.
         /// </summary>
-        public bool Value(FTV typeOfValue, DateTime value)
+        public bool Value(FieldTypeValue typeOfValue, DateTime value)
         {
             return SingleValue(typeOfValue, value, null);
         }
@@ -31,7 +31,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <summary>
         /// A date, written as ISO 8601 text, with its IncludeTimeValue attribute.
         /// </summary>
-        public bool Value(FTV typeOfValue, DateTime value, bool includeTimeValue)
+        public bool Value(FieldTypeValue typeOfValue, DateTime value, bool includeTimeValue)
         {
             return SingleValue(typeOfValue, value, includeTimeValue);
         }
@@ -41,7 +41,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// </summary>
         public bool Value(SpecialDateValue value, int offset)
         {
-            this.TypeOfValue = FTV.DateTime;
+            this.TypeOfValue = FieldTypeValue.DateTime;
             switch (value)
             {
                 case SpecialDateValue.Now:
@@ -62,7 +62,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// </summary>
         public bool ValueUserID()
         {
-            this.TypeOfValue = FTV.Integer;
+            this.TypeOfValue = FieldTypeValue.Integer;
             new ValueComponentUserID(this.QueryComponent, this.Field);
             return true;
         }
@@ -82,7 +82,7 @@ namespace FenraTix.SP2013.Lists.CAML
             return true;
         }
 
-        private bool SingleValue(FTV typeOfValue, object value, bool? includeTimeValue)
+        private bool SingleValue(FieldTypeValue typeOfValue, object value, bool? includeTimeValue)
         {
             this.TypeOfValue = typeOfValue;
             new ValueComponentSingle(value, this.QueryComponent, this.Field, typeOfValue) { IncludeTimeValue = includeTimeValue };

@@ -15,7 +15,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <summary>
         /// Dates, written as ISO 8601 text with the given IncludeTimeValue.
         /// </summary>
-        public bool Values(FTV typeOfValue, IEnumerable<DateTime> values, bool includeTimeValue)
+        public bool Values(FieldTypeValue typeOfValue, IEnumerable<DateTime> values, bool includeTimeValue)
         {
             this.TypeOfValue = typeOfValue;
             new ValueComponentMulti(values.Cast<object>().ToList(), this.QueryComponent, this.Field, typeOfValue) { IncludeTimeValue = includeTimeValue };
@@ -25,7 +25,7 @@ namespace FenraTix.SP2013.Lists.CAML
         /// <summary>
         /// Plain values (written with the given Type), special dates or value components.
         /// </summary>
-        public bool Values(FTV typeOfValue, object[] values)
+        public bool Values(FieldTypeValue typeOfValue, object[] values)
         {
             this.TypeOfValue = typeOfValue;
             new ValueComponentMulti(values, this.QueryComponent, this.Field, typeOfValue);

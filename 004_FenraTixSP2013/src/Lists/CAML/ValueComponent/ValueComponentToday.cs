@@ -10,7 +10,7 @@ namespace FenraTix.SP2013.Lists.CAML.ValueComponent
     public class ValueComponentToday : ValueComponentBase
     {
         public ValueComponentToday(QueryComponent queryComponent, FieldComponentBase field)
-            : base(queryComponent, field, FTV.DateTime)
+            : base(queryComponent, field, FieldTypeValue.DateTime)
         {
         }
 

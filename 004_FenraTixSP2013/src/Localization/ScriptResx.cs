@@ -65,8 +65,7 @@ namespace FenraTix.SP2013.Localization
             // Cache headers are set before this check so that a 304 response carries them too.
             if (ShouldSend304(context, resxInfo.LastModified))
             {
-                // 0x130 is 304, Not Modified.
-                SendResponse(context, 0x130, null, null);
+                SendResponse(context, 304, null, null);
                 return;
             }
             context.Response.ContentType = "application/x-javascript";
@@ -84,7 +83,7 @@ namespace FenraTix.SP2013.Localization
             StringBuilder builder = new StringBuilder();
             // An empty resource file yields no object assignment, only the script-loaded
             // notification.
-            if ((tokenValues != null) && tokenValues.Any<KeyValuePair<string, string>>())
+            if ((tokenValues != null) && tokenValues.Any())
             {
                 // For a dotted name such as "A.B.C", the namespace "A.B" is ensured first and then
                 // A.B.C is assigned without var.
@@ -100,7 +99,7 @@ namespace FenraTix.SP2013.Localization
                 }
                 // Values are escaped as ECMAScript string literals, but keys are written as they
                 // are, so keys must be valid identifiers.
-                builder.Append(EnumerableToString<string>(from kvpair in tokenValues select string.Format(CultureInfo.InvariantCulture, "{0}:'{1}'", new object[] { kvpair.Key, SPHttpUtility.EcmaScriptStringLiteralEncode(kvpair.Value) }), ","));
+                builder.Append(EnumerableToString(from kvpair in tokenValues select string.Format(CultureInfo.InvariantCulture, "{0}:'{1}'", new object[] { kvpair.Key, SPHttpUtility.EcmaScriptStringLiteralEncode(kvpair.Value) }), ","));
                 builder.AppendLine("};");
             }
             // This always runs so that the ASP.NET AJAX script loader learns that the script has
@@ -157,16 +156,16 @@ namespace FenraTix.SP2013.Localization
                     throw new ArgumentNullException("separator");
                 }
                 StringBuilder builder = new StringBuilder();
-                foreach (T local in enumerable)
+                foreach (T item in enumerable)
                 {
                     // Null items and items whose text is empty are skipped, so no empty entries
                     // appear between separators.
-                    if (local != null)
+                    if (item != null)
                     {
-                        string str = local.ToString();
-                        if (!string.IsNullOrEmpty(str))
+                        string text = item.ToString();
+                        if (!string.IsNullOrEmpty(text))
                         {
-                            builder.Append(str);
+                            builder.Append(text);
                             builder.Append(separator);
                         }
                     }
@@ -216,10 +215,10 @@ namespace FenraTix.SP2013.Localization
         private static bool ShouldSend304(HttpContext context, DateTime lastModified)
         {
             DateTime time;
-            string str = context.Request.Headers["If-Modified-Since"];
+            string ifModifiedSince = context.Request.Headers["If-Modified-Since"];
             // The header is parsed as UTC. A resource that is not newer than the client copy gets
             // a 304; an unparsable header gets the full response.
-            return (!string.IsNullOrEmpty(str) && DateTime.TryParse(str, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out time)) && (lastModified <= time);
+            return (!string.IsNullOrEmpty(ifModifiedSince) && DateTime.TryParse(ifModifiedSince, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out time)) && (lastModified <= time);
         }
     }
 }

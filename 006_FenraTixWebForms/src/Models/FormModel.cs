@@ -43,9 +43,9 @@ namespace FenraTix.Web.Forms.Models
             foreach (KeyValuePair<string, string> field in FormsUtility.GetFormValuesFromIDPrefix(page, FormPrefix))
             {
                 string[] parts = field.Key.Split('.');
-                FormFieldPropertyInfo info = FormFieldInfo.FirstOrDefault(p => parts.Length > 1 && p.FormFieldAttribute.PropertyId == parts[1]);
-                if (info != null)
-                    info.Property.SetValue(this, Convert.ChangeType(field.Value, info.Property.PropertyType));
+                FormFieldPropertyInfo fieldPropertyInfo = FormFieldInfo.FirstOrDefault(p => parts.Length > 1 && p.FormFieldAttribute.PropertyId == parts[1]);
+                if (fieldPropertyInfo != null)
+                    fieldPropertyInfo.Property.SetValue(this, Convert.ChangeType(field.Value, fieldPropertyInfo.Property.PropertyType));
             }
         }
 
